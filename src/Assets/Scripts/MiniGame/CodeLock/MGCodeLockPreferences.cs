@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MGCodeLockPreferences : Singleton<MGCodeLockPreferences> {
+
+	[System.Serializable]
+	public class Settings
+	{
+		public int numbersCount;
+		public int specialCharCount;
+        public int time;
+        public bool tutorial;
+        public MiniGame.Reward[] rewards;
+	}
+
+	public const int NUMBERS_MAX = 10;
+	public const int SPECIAL_CHAR_MAX = 6;
+
+	public List<Settings> settings = new List<Settings>();
+
+	List<int> generatedSettings;
+
+	public Settings GenerateSettings ()
+	{
+        int tutorialCount = 0;
+        for (int i = 0; i < settings.Count; ++i)
+        {
+            if (settings[i].tutorial)
+            {
+                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCodeLock == tutorialCount)
+                {
+                    Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCodeLock += 1;
+                    Singleton<MiniGameManager>.Instance.currentDifficulty = i;
+                    return settings[i];
+                }
+                else
+                {
+                    ++tutorialCount;
+                }
+            }
+        }
+
+        if (generatedSettings == null || (generatedSettings != null && generatedSettings.Count == 0))
+        {
+            generatedSettings = new List<int>();
+            for (int i = 0; i < settings.Count; ++i)
+            {
+                if (!settings[i].tutorial)
+                {
+                    generatedSettings.Add(i);
+                }                
+            }
+        }
+
+		int randomIndex = UnityEngine.Random.Range (0, generatedSettings.Count);
+
+		Debug.Log ("Generated minigame difficulty:" + generatedSettings [randomIndex]);
+		Settings result = settings [generatedSettings[randomIndex]];
+        Singleton<MiniGameManager>.Instance.currentDifficulty = generatedSettings[randomIndex];
+        generatedSettings.RemoveAt (randomIndex);
+		return result;
+	}
+}

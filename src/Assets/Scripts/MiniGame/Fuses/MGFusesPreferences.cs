@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MGFusesPreferences : Singleton<MGFusesPreferences> {
+
+	[System.Serializable]
+	public class Settings
+	{
+		public int socketCount;
+		public int fuseCount;
+		public int colorCount;
+
+		public int time;
+        public bool tutorial;
+        public MiniGame.Reward[] rewards;
+	}
+
+	public const int SOCKETS_MAX = 8;
+	public const int FUSES_MAX = 16;
+	public const int COLOR_MAX = 9;
+
+	public List<Settings> settings = new List<Settings>();
+
+	List<int> generatedSettings;
+
+	public Settings GenerateSettings ()
+	{
+        int tutorialCount = 0;
+        for (int i = 0; i < settings.Count; ++i)
+        {
+            if (settings[i].tutorial)
+            {
+                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedFuses == tutorialCount)
+                {
+                    Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedFuses += 1;
+                    Singleton<MiniGameManager>.Instance.currentDifficulty = i;
+                    return settings[i];
+                }
+                else
+                {
+                    ++tutorialCount;
+                }
+            }
+        }
+
+        if (generatedSettings == null || (generatedSettings != null && generatedSettings.Count == 0))
+        {
+            generatedSettings = new List<int>();
+            for (int i = 0; i < settings.Count; ++i)
+            {
+                if (!settings[i].tutorial)
+                {
+                    generatedSettings.Add(i);
+                }
+            }
+        }
+
+		int randomIndex = UnityEngine.Random.Range (0, generatedSettings.Count);
+
+		Debug.Log ("Generated minigame difficulty:" + generatedSettings [randomIndex]);
+        Settings result = settings[generatedSettings[randomIndex]];
+        Singleton<MiniGameManager>.Instance.currentDifficulty = generatedSettings[randomIndex];
+        generatedSettings.RemoveAt (randomIndex);
+        return result;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PowerUpSettings {
+
+    public PowerUp  type;
+    public float    value;
+    public float    range;
+    public int      readableFormat;
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class CollectableFlash : Collectable
+{
+	public TweenPlayer tweenPlayer;
+	public Transform meshTransform;
+
+    public new Animation animation;
+
+    protected override void OnCollect()
+    {
+		tweenPlayer.StopAllGroups();
+        animation.Play();
+
+        SaveData saveData = Singleton<GameSettings>.Instance.data;
+        saveData.flashCount = (SecuredInt)((int)saveData.flashCount + 1);
+        Singleton<UiManager>.Instance.screenGame.UpdateConsumablesUI();
+
+        Singleton<AudioManager>.Instance.PlayOneShotSound(AudioManager.SoundType.CollectLetter);
+    }
+
+    public override void Activate()
+    {
+        limboTime = 3f;
+        isActive = true;
+        isCollected = false;
+
+		tweenPlayer.ResetToStartAllGroups();
+		tweenPlayer.Play(0, true);
+
+        animation.Rewind();
+        animation.Play();
+        animation.Sample();
+        animation.Stop();
+    }
+
+    public override void Deactivate()
+    {
+        base.Deactivate();
+        Singleton<ObjectPoolManager>.Instance.flashPool.Release(gameObject);
+    }
+}
