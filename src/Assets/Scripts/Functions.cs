@@ -1,0 +1,6 @@
+namespace SollaRex
+{
+	public static class Functions
+	{
+	}
+}
