@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.AndroidJavaClass: a phone (not a TV) with no Java behind it, enough for the game's scripts to run.
+namespace UnityEngine
+{
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+
+		public T GetStatic<T>(string fieldName) => Value<T>(fieldName);
+	}
+}
