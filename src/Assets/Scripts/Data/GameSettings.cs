@@ -9,6 +9,11 @@ public class GameSettings : Singleton<GameSettings>
 {
 	public const int APP_VERSION = 3;
 
+	public static class SkinStatus
+	{
+		public const int Bought = 1, Equipped = 1;
+	}
+
 	public bool disableLocalization;
     
     public int firstStartCoins;
@@ -372,7 +377,7 @@ public class GameSettings : Singleton<GameSettings>
                     break;
             }
 
-            Singleton<QuestManager>.Instance.Init();
+            Singleton<QuestManager>.Instance.Init(false);
 
             // clean visitedFriends array
             for (int i = 0; i < data.visitedFriends.Count; ++i)

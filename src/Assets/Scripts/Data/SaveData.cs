@@ -81,4 +81,14 @@ public class SL_Skins
     public SkinPreferences.SkinType type;
     public SecuredInt isBought;
     public SecuredInt isEquipped;
+
+    public static class Bought
+    {
+        public const int _0 = 0, _1 = 1;
+    }
+
+    public static class IsEquipped
+    {
+        public const int _0 = 0, _1 = 1;
+    }
 }

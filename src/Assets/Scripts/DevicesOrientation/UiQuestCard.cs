@@ -8,7 +8,7 @@ public class UiQuestCard : UiSub
     public Text    skipQuest;
     public GameObject btnBackground;
 
-    public void Init(Quest quest, bool lastQuest)
+    public void Init(Quest quest, bool lastQuest = false)
     {
         this.questName.text = quest.QuestAttributes.titleLocalized;
         this.description.text = quest.QuestAttributes.descriptionLocalized;

@@ -58,7 +58,7 @@ public class UiScreenHQ : UiScreen {
             subFlash.gameObject.SetActive(false);
             scoreCard.gameObject.SetActive(true);
 
-            grid.Clear(destroy: true);
+            grid.Clear(true);
 
             scoreCard.gameObject.SetActive (true);
             
@@ -155,7 +155,7 @@ public class UiScreenHQ : UiScreen {
             Singleton<UiManager>.Instance.oldData = false;
             continueFaderTime = 0.0f;
             continueButtonFader.Show(true);
-            grid.Clear(destroy: true);
+            grid.Clear(true);
             if (data != null) {
                 for (int i = 0; i < data.Length; i++) {
                     grid.Add(data[i]);

@@ -79,7 +79,7 @@ public class UiScreenCharacters : UiScreen
         }
         for(int i = 0; i< Singleton<GameSettings>.Instance.data.skins.Count; i++)
         {
-            if(Singleton<GameSettings>.Instance.data.skins[i].isEquipped == GameSettings.SkinStatus.Bought)
+            if(Singleton<GameSettings>.Instance.data.skins[i].isBought == GameSettings.SkinStatus.Bought && Singleton<GameSettings>.Instance.data.skins[i].isEquipped != GameSettings.SkinStatus.Equipped)
             {
                 if(iCounter <= 3)
                 {

@@ -211,8 +211,8 @@ public abstract class UiSub : UiCard {
     protected abstract void OnBuyButtonExecution(bool bought);
 
     protected void UpdateCurrency() {
-        Singleton<UiManager>.Instance.menuBar.UpdateCoins(ifBlockNextUpdateAnimation: true);
-        Singleton<UiManager>.Instance.menuBar.UpdateMoney(ifBlockNextUpdateAnimation: true);
+        Singleton<UiManager>.Instance.menuBar.UpdateCoins(true);
+        Singleton<UiManager>.Instance.menuBar.UpdateMoney(true);
     }
 
     public void HideAllButtons() {

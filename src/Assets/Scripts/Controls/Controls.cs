@@ -1,0 +1,7 @@
+public enum Controls
+{
+	NONE,
+	swipe,
+	dpad_left,
+	dpad_right
+}

@@ -1,0 +1,8 @@
+public enum Currency
+{
+	coins,
+	money,
+	free,
+	video,
+	none
+}

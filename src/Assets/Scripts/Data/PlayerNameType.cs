@@ -1,0 +1,5 @@
+public enum PlayerNameType
+{
+	none,
+	own
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class SL_VisitedFriend
+{
+	public string fbid;
+	public long lastVisited;
+}

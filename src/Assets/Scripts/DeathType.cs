@@ -1,0 +1,9 @@
+public enum DeathType
+{
+	none,
+	car,
+	explosion,
+	sniper,
+	water,
+	minigame
+}

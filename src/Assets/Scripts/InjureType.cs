@@ -1,0 +1,9 @@
+public enum InjureType
+{
+	none,
+	car,
+	explosion,
+	sniper,
+	water,
+	minigame
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class InternetConnectionStatus
+{
+	public static bool IsInternetConnection()
+	{
+		return Application.internetReachability != NetworkReachability.NotReachable;
+	}
+}

@@ -1,0 +1,9 @@
+public enum GroundType
+{
+	None,
+	Obstacle,
+	Checkpoint,
+	Water,
+	Bridge,
+	MovingBridge
+}

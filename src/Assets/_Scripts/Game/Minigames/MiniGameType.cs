@@ -1,0 +1,8 @@
+public enum MiniGameType
+{
+	Fuses,
+	CodeLock,
+	DestroyChip,
+	VoltageStabilization,
+	CutWire
+}
