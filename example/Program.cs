@@ -1,6 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		SceneKit.Reset();
+		SceneManager.RegisterScene("Loader", LoaderScene.Build);
+		SceneManager.RegisterScene("Overscan", LoaderScene.BuildOverscan);
+		SceneManager.RegisterScene("Menu", MenuScene.Build);
+		SceneManager.RegisterScene("Game", GameScene.Build);
+	}
+}
+
 public static class Program
 {
+	const string Help = "commands: wait S | click NAME | type NAME TEXT | press NAME | release NAME | drag NAME TARGET | key KEY | button NAME | "
+		+ "swipe up|down|left|right | tap | move up|down|left|right | pad on|off | show | quit | ?";
+
 	public static void Main(string[] args)
 	{
+		int p = Array.IndexOf(args, "--platform");
+		if (p >= 0 && p + 1 < args.Length) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[p + 1]);
+		Scenes.Register();
+		SceneManager.LoadScene("Loader");
+		Host.Run(0.5f);
+		Console.WriteLine(Help);
+		string line;
+		while (!Host.hasQuit && (line = Console.ReadLine()) != null)
+		{
+			if (line.Trim().Length == 0) continue;
+			Console.WriteLine("> " + line);
+			Console.WriteLine(Run(line.Trim()));
+		}
+		Host.Quit();
+	}
+
+	static readonly Dictionary<string, Vector2> dirs = new Dictionary<string, Vector2> { { "up", Vector2.up }, { "down", Vector2.down }, { "left", Vector2.left }, { "right", Vector2.right } };
+
+	public static string Run(string line)
+	{
+		string[] a = line.Split(new[] { ' ' }, 2);
+		string cmd = a[0].ToLowerInvariant(), arg = a.Length > 1 ? a[1].Trim() : "";
+		string result;
+		try
+		{
+			result = Do(cmd, arg);
+		}
+		catch (Exception e)
+		{
+			result = "failed: " + (e.InnerException ?? e);
+		}
+		if (cmd != "wait" && cmd != "show" && cmd != "?") Host.Run(0.1f);
+		return result;
+	}
+
+	static string Do(string cmd, string arg)
+	{
+		EventSystem es = EventSystem.current;
+		Vector2 center = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		switch (cmd)
+		{
+			case "?": return Help;
+			case "wait":
+				Host.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+				return "";
+			case "click":
+				Selectable s = Find<Selectable>(arg, x => x is Button || x is Toggle);
+				if (s == null) return "no active button or toggle '" + arg + "'";
+				if (!s.interactable) return Describe(s) + " is not interactable";
+				return es != null && es.Click(s.gameObject) ? "clicked " + Describe(s) : "click on " + Describe(s) + " did not reach it (input blocked)";
+			case "type":
+				string[] t = arg.Split(new[] { ' ' }, 2);
+				InputField f = Find<InputField>(t[0], x => true);
+				if (f == null) return "no active input field '" + t[0] + "'";
+				f.text = t.Length > 1 ? t[1] : "";
+				f.onEndEdit.Invoke(f.text);
+				return "typed into " + f.name;
+			case "press":
+			case "release":
+				GameObject g = Named(arg);
+				if (g == null || es == null) return "no active object '" + arg + "'";
+				return (cmd == "press" ? es.PointerDown(g) : es.PointerUp(g)) ? cmd.TrimEnd('e') + "ed " + g.name : g.name + " did not take it";
+			case "drag":
+				string[] d = arg.Split(' ');
+				GameObject from = Named(d[0]), to = d.Length > 1 ? Named(d[1]) : null;
+				if (from == null || to == null || es == null) return "no active objects '" + arg + "'";
+				return es.Drag(from, to) ? "dropped " + from.name + " on " + to.name : "dragged " + from.name + ", no drop on " + to.name;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				return "";
+			case "button":
+				Input.PressButton(arg);
+				return "";
+			case "swipe":
+				if (!dirs.TryGetValue(arg, out Vector2 dir)) return "swipe up|down|left|right";
+				Vector2 end = center + dir * Screen.height * 0.2f;
+				Input.QueueTouches(new Touch { phase = TouchPhase.Began, position = center });
+				Input.QueueTouches(new Touch { phase = TouchPhase.Moved, position = end, deltaPosition = end - center });
+				Input.QueueTouches(new Touch { phase = TouchPhase.Ended, position = end });
+				return "";
+			case "tap":
+				Input.QueueTouches(new Touch { phase = TouchPhase.Began, position = center, tapCount = 1 });
+				Input.QueueTouches(new Touch { phase = TouchPhase.Ended, position = center, tapCount = 1 });
+				return "";
+			case "move":
+				if (es == null) return "no event system";
+				es.Move((MoveDirection)Enum.Parse(typeof(MoveDirection), arg, true));
+				return "selected: " + (es.currentSelectedGameObject != null ? es.currentSelectedGameObject.name : "none");
+			case "pad":
+				Input.SetJoystickNames(arg == "on" ? new[] { "Gamepad" } : new string[0]);
+				return "";
+			case "show": return Show();
+			case "quit":
+				Host.Quit();
+				return "quit";
+		}
+		return "unknown command; " + Help;
+	}
+
+	static string Label(Component c)
+	{
+		Text t = c.GetComponentsInChildren<Text>().FirstOrDefault(x => x.text.Length > 0);
+		return t != null ? t.text : "";
+	}
+
+	static string Describe(Component c) => c.name + (Label(c).Length > 0 && Label(c) != c.name ? " \"" + Label(c) + "\"" : "");
+
+	static T Find<T>(string name, Func<T, bool> kind) where T : Selectable
+	{
+		T[] all = Object.FindObjectsOfType<T>().Where(kind).Where(x => x.name == name || x.GetComponentsInChildren<Text>().Any(l => l.text == name)).ToArray();
+		return all.FirstOrDefault(x => x.interactable) ?? all.FirstOrDefault();
+	}
+
+	static GameObject Named(string name) => GameObject.Find(name) ?? Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.text == name)?.gameObject;
+
+	static string Show()
+	{
+		List<string> o = new List<string>();
+		UiManager ui = Singleton<UiManager>.Instance;
+		List<Component> roots = new List<Component>();
+		if (ui != null)
+		{
+			o.Add("screen: " + ui.currentScreen);
+			if (ui.currentUiScreen != null) roots.Add(ui.currentUiScreen);
+			if (ui.menuBar.gameObject.activeInHierarchy && ui.menuBar.GetComponent<CanvasGroup>().alpha > 0) roots.Add(ui.menuBar);
+		}
+		else o.Add("scene: " + SceneManager.GetActiveScene().name);
+		UiPopUp popUp = Object.FindObjectOfType<UiPopUp>();
+		o.Add("pop-up: " + (popUp != null ? popUp.GetType().Name : "none"));
+		if (popUp != null) roots.Insert(0, popUp);
+		if (ui == null) roots.AddRange(Object.FindObjectsOfType<Canvas>());
+		foreach (Component r in roots)
+		{
+			o.Add("[" + r.name + "]");
+			string texts = string.Join(" | ", r.GetComponentsInChildren<Text>().Where(x => x.text.Length > 0 && x.GetComponentInParent<Selectable>() == null && x.GetComponentInParent<EventTrigger>() == null).Select(x => x.name + "=" + x.text.Replace("\n", " ")));
+			if (texts.Length > 0) o.Add("  texts: " + texts);
+			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => x is Button || x is Toggle).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "")));
+			if (buttons.Length > 0) o.Add("  buttons: " + buttons);
+			string pads = string.Join(", ", r.GetComponentsInChildren<EventTrigger>().Select(x => x.name));
+			if (pads.Length > 0) o.Add("  press/release: " + pads);
+		}
+		GameSettings gs = Singleton<GameSettings>.Instance;
+		if (gs != null) o.Add("coins: " + (int)gs.data.coins + "  money: " + (int)gs.data.money);
+		GameMaster gm = Singleton<GameMaster>.Instance;
+		if (gm != null && ui != null && ui.currentScreen == UiManager.Screens.Game)
+		{
+			Vector3 pos = Bounce.instance.transform.position;
+			o.Add("run: coins " + gm.coins + "  money " + gm.money + "  health " + gm.health + "  player at x " + pos.x.ToString("0.##") + " z " + pos.z.ToString("0.##"));
+		}
+		return string.Join("\n", o);
 	}
 }

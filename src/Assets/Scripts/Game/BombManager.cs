@@ -53,7 +53,7 @@ public class BombManager : Singleton<BombManager>
 		foreach (KeyValuePair<BaseBomb, GameObject> timer in timers)
 		{
 			timer.Value.SetActive(timer.Key.canBeVisibleTimer && timer.Key.isTimerVisible);
-			timer.Value.GetComponentInChildren<Text>().text = timer.Key.timeLabel;
+			timer.Value.GetComponentInChildren<Text>(true).text = timer.Key.timeLabel;
 		}
 	}
 

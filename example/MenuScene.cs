@@ -1,0 +1,168 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneKit;
+
+public static class MenuScene
+{
+	static int Hearts => Singleton<CharacterPreferences>.Instance.characterSettings.Max(c => c.hearts);
+
+	static Transform Child(Component parent, string name, params Type[] components) => Make(name, parent.transform, components).transform;
+
+	static Transform[] Children(Component parent, string name, int count, params Type[] components) => Enumerable.Range(0, count).Select(i => Child(parent, name + i, components)).ToArray();
+
+	static GameObject Holder(Component parent, string name, string child, params Type[] childComponents)
+	{
+		GameObject go = Make(name, parent.transform);
+		foreach (string path in child.Split(','))
+		{
+			Transform t = go.transform;
+			foreach (string part in path.Split('/')) t = t.Find(part) ?? Make(part, t).transform;
+			foreach (Type c in childComponents) Add(t.gameObject, c);
+		}
+		return go;
+	}
+
+	static void On<T>(Action<T> prepare) where T : Component => Prepare[typeof(T)] = c => prepare((T)c);
+
+	static void Prepares()
+	{
+		On<UiScreen>(s =>
+		{
+			foreach (FieldInfo f in s.GetType().GetFields().Where(f => f.FieldType == typeof(RectTransform) && f.Name.EndsWith("RT")))
+				f.SetValue(s, Make(f.Name, s.transform, typeof(UiCard)).transform);
+		});
+		On<UiCard>(c => { c.tAlpha = Add<TweenAlpha>(c.gameObject); Add<CanvasGroup>(c.gameObject); });
+		On<UiCanvasGroupFader>(c => Add<CanvasGroup>(c.gameObject));
+		On<UiSub>(c =>
+		{
+			c.button = Make("button", c.transform, typeof(Button), typeof(UiMoveHandler)).GetComponent<Button>();
+			c.buyButtonCoins = Holder(c, "buyButtonCoins", "Price", typeof(Text));
+			c.buyButtonMoney = Holder(c, "buyButtonMoney", "Price", typeof(Text));
+		});
+		On<UiCharacterItem>(c => c.hearts = new GameObject[Hearts]);
+		On<UiSubPowerUp>(c =>
+		{
+			Animate(c.gameObject, Triggers("Idle", 0.3f, "StorageStart", "LootStart", "LootSwitch", "LootBuy", "Buy", "PromotionStart", "PromotionShow", "PromotionShowButtons", "HideButtons", "RewardVisible"), true);
+			c.animator = c.GetComponent<Animator>();
+			c.tPosition = Add<TweenPosition>(c.gameObject);
+			c.tScale = Add<TweenScale>(c.gameObject);
+		});
+		On<UiQuestCard>(c => Add<TweenPlayer>(c.gameObject));
+		On<UiQuestRewardCard>(c =>
+		{
+			c.rewardBomb = Holder(c, "rewardBomb", "Value", typeof(Text));
+			c.rewardCoins = Holder(c, "rewardCoins", "Value", typeof(Text));
+			c.rewardMoney = Holder(c, "rewardMoney", "Value", typeof(Text));
+		});
+		On<UiFuse>(c => Add<CanvasGroup>(c.gameObject));
+		On<UiWire>(c => { Add<TweenAlpha>(c.gameObject); Add<CanvasGroup>(c.gameObject); Child(c, "Wire", typeof(Image)); });
+		On<UiGameBar>(c => c.hearts = new Image[Hearts]);
+		On<UiTutorial>(c =>
+		{
+			c.animatorTouchSlide = Animate(Make("animatorTouchSlide", c.transform), Triggers("Idle", 1, "Horizontal", "Vertical"), true);
+			c.tutorialPromotion = Holder(c, "tutorialPromotion", "HandParent", typeof(TweenAlpha));
+		});
+		On<UiScreenMainMenu>(s => { s.cards = new UiCard[5]; s.tweenForReset = new Tween[2]; });
+		On<UiScreenQuests>(s => { s.questCards = new UiQuestCard[2]; s.cards = Children(s, "card", 3, typeof(Image), typeof(TweenPlayer)); });
+		On<UiScreenCharacters>(s =>
+		{
+			s.characterSprites = new Sprite[10];
+			s.characterPrefab = Prefab("CharacterCard", null, typeof(UiCharacterItem));
+			s.skinPrefab = Prefab("SkinCharacterCard", go =>
+			{
+				Transform b = Make("Button", go.transform, typeof(Button), typeof(UiMoveHandler)).transform;
+				for (int i = 1; i <= 3; i++) Make("Render", Make("Card" + i, b).transform, typeof(Image));
+			}, typeof(UiCard));
+		});
+		On<UiScreenSkins>(s => s.cardPrefab = Prefab("SkinCard", null, typeof(UiSkinCard)));
+		On<UiScreenStore>(s =>
+		{
+			s.buttonHome = Make("buttonHome", s.transform, typeof(Button), typeof(UiMoveHandler), typeof(UiMoveDisabler));
+			s.buttonBack = Make("buttonBack", s.transform, typeof(Button), typeof(UiMoveHandler), typeof(UiMoveDisabler));
+			s.restorePrefab = Singleton<CompleteProject.Purchaser>.Instance.iapList[0].visualSettings.uiPrefab;
+		});
+		On<UiScreenPowerUps>(s => s.prefab = Prefab("PowerUpCard", null, typeof(UiSubPowerUp)));
+		On<UiScreenLeaderboards>(s =>
+		{
+			s.leaderboardLinePrefab = Prefab("LeaderboardLine", null, typeof(UiLeaderboardLine));
+			s.heads = new Sprite[10];
+			s.flags = new[] { "us", "gb", "de", "fr", "ru", "cz", "sk", "es", "it", "pl" }.Select(c => Sprite.Create(new Texture2D(1, 1) { name = "flag_" + c }, new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
+		});
+		On<UiScreenThemeLetters>(s =>
+		{
+			s.letterPrefab = Prefab("Letter", go => { Make("Letter", go.transform, typeof(Text), typeof(TweenScale)); Make("Dot", go.transform); }, typeof(RectTransform), typeof(TweenScale), typeof(TweenPlayer));
+			s.renderSprites = new Sprite[3];
+			s.containers = Children(s, "row", 3);
+		});
+		On<UiScreenMiniGames>(s => { s.hintCodeLockButtonText = Enumerable.Range(0, 8).Select(i => Holder(s, "hint" + i, "Text", typeof(Text))).ToArray(); s.rewards = new UiReward[3]; });
+		On<UiMiniGameFuses>(m =>
+		{
+			m.sockets = new UiFuseSocket[8];
+			m.fuses = new UiFuse[16];
+			m.colors = new[] { Color.red, Color.green, Color.blue, Color.yellow, new Color(0, 1, 1), new Color(1, 0, 1), Color.white, Color.gray, Color.black };
+			m.textColors = m.colors.Select(c => c == Color.black || c == Color.blue ? Color.white : Color.black).ToArray();
+			m.letters = "ABCDEFGHI".Select(c => c.ToString()).ToArray();
+		});
+		On<UiMiniGameCutWire>(m => { m.wires = new UiWire[8]; m.colors = new[] { Color.red, Color.green, Color.blue, Color.yellow }; });
+		On<UiMiniGameCodeLock>(m =>
+		{
+			foreach (char k in "0123456789*#+-=%")
+			{
+				Button b = Make<Button>("Key" + k, m.transform);
+				Make<Text>("Label", b.transform).text = k.ToString();
+				b.onClick.AddListener(() => m.ExecuteButtonKey(k.ToString()));
+			}
+		});
+		On<UiMiniGameDestroyChip>(m => m.switchPrefab = Prefab("Switch", null, typeof(UiSwitch)));
+		On<UiMiniGameVoltageStabilization>(m => { m.voltageMeterPrefab = Prefab("VoltageMeter", null, typeof(UiVoltageMeter)); m.placeholders = Children(m, "placeholder", 4); });
+		On<UiScreenPromotion>(s =>
+		{
+			s.subPowerUps = new UiSubPowerUp[3];
+			s.cardMixAnimator = Animate(Make("cardMix", s.transform), Triggers("Idle", 0.5f, "Width", "Height", "MixWidth", "MixHeight", "StoreWidth", "StoreHeight"), true);
+		});
+		On<UiScreenStorage>(s => s.subPowerUps = new UiSubPowerUp[3]);
+		On<UiScreenAftermatch>(s => { s.leaderboardLines = new UiLeaderboardLine[4]; s.leaderboard = Make("leaderboard", s.transform, typeof(UiCard)); });
+		On<UiScreenHQ>(s => s.scoreCard = Make("scoreCard", s.transform, typeof(UiCard)));
+		On<UiScreenOptions>(s => s.languageSprites = new Sprite[I2.Loc.LocalizationManager.GetAllLanguages(true).Count]);
+		On<UiScreenPause>(s => s.languageSprites = new Sprite[I2.Loc.LocalizationManager.GetAllLanguages(true).Count]);
+		On<UiScreenDebug>(s => s.debugValueChanger = new UIDebugValueChanger[1]);
+		On<UiScreenGame>(s =>
+		{
+			s.coinPopup = Child(s, "coinPopup", typeof(Text), typeof(TweenPlayer)).GetComponent<Text>();
+			s.timePopup = Child(s, "timePopup", typeof(Text), typeof(TweenPlayer)).GetComponent<Text>();
+			s.armorPopup = Child(s, "armorPopup", typeof(Text), typeof(TweenPlayer)).GetComponent<Text>();
+			TweenScale warning = Child(s, "gateTimerWarning", typeof(TweenScale)).GetComponent<TweenScale>();
+			warning.style = Tween.Style.PingPong;
+			s.gateTimerWarningTween = warning;
+		});
+		On<FxPreloader>(f => f.effects = new GameObject[1]);
+	}
+
+	public static void Build()
+	{
+		Prepares();
+		GameObject root = Make("UiManager", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(OverscanCanvas), typeof(UiManager));
+		UiManager ui = root.GetComponent<UiManager>();
+		ui.mainCanvas = root.GetComponent<Canvas>();
+		ui.screenCamera = Make("screenCamera", null, typeof(Camera), typeof(OverscanCamera)).GetComponent<Camera>();
+		ui.perspectiveCamera = Make("perspectiveCamera", null, typeof(Camera), typeof(OverscanCamera)).GetComponent<Camera>();
+		ui.overscanCamera = Make<Camera>("overscanCamera");
+		ui.screenNotificationObject = Make("screenNotificationObject", root.transform, typeof(TweenPlayer));
+		ui.menuBar = Make<UiMenuBar>("menuBar", root.transform);
+		ui.menuBar.fader = Add<UiCanvasGroupFader>(ui.menuBar.gameObject);
+		ui.menuBar.coinsButton = Make("coinsButton", ui.menuBar.transform, typeof(Button), typeof(UiMoveDisabler)).GetComponent<Button>();
+		ui.menuBar.moneyButton = Make("moneyButton", ui.menuBar.transform, typeof(Button), typeof(UiMoveDisabler)).GetComponent<Button>();
+		foreach (FieldInfo f in typeof(UiManager).GetFields().Where(f => typeof(UiScreen).IsAssignableFrom(f.FieldType)))
+			f.SetValue(ui, Animate(Make(f.Name, root.transform, f.FieldType), ScreenController(), true).GetComponent(f.FieldType));
+		ui.gameBar = Make<UiGameBar>("gameBar", ui.screenGame.transform);
+		GameObject[] others = new[] { typeof(EffectsManager), typeof(FxPreloader), typeof(MiniGameManager), typeof(MiniGamePreferences) }.Select(t => Make(t.Name, null, t)).ToArray();
+		Fill(root);
+		foreach (GameObject o in others) Fill(o);
+		Wire(root);
+		foreach (UiScreen s in root.GetComponentsInChildren<UiScreen>(true)) s.firstFocused = s.GetComponentsInChildren<Button>(true).FirstOrDefault()?.gameObject ?? s.firstFocused;
+		foreach (string d in new[] { "OnPressUp", "OnPressDown", "OnPressLeft", "OnPressRight" }) ui.screenGame.transform.Find(d).SetParent(ui.screenGame.dpad, false);
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Fixture : IDisposable
+{
+	readonly GameServer.Server server = new GameServer.Server();
+	protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected Fixture()
+	{
+		Host.Reset();
+		Directory.CreateDirectory(dataDir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Start(0));
+		Scenes.Register();
+	}
+
+	protected static void Boot(float seconds = 3)
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Loader");
+		Host.Run(seconds);
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		server.Stop();
+		Directory.Delete(dataDir, true);
+	}
+}
