@@ -126,9 +126,17 @@ public static class MenuScene
 		On<UiScreenStorage>(s => s.subPowerUps = new UiSubPowerUp[3]);
 		On<UiScreenAftermatch>(s => { s.leaderboardLines = new UiLeaderboardLine[4]; s.leaderboard = Make("leaderboard", s.transform, typeof(UiCard)); });
 		On<UiScreenHQ>(s => s.scoreCard = Make("scoreCard", s.transform, typeof(UiCard)));
-		On<UiScreenOptions>(s => s.languageSprites = new Sprite[I2.Loc.LocalizationManager.GetAllLanguages(true).Count]);
-		On<UiScreenPause>(s => s.languageSprites = new Sprite[I2.Loc.LocalizationManager.GetAllLanguages(true).Count]);
-		On<UiScreenDebug>(s => s.debugValueChanger = new UIDebugValueChanger[1]);
+		On<UiScreenOptions>(s => { s.languageSprites = new Sprite[I2.Loc.LocalizationManager.GetAllLanguages(true).Count]; s.dpadGO = Make("dpadGO", s.transform); s.dpadLabel = Make<Text>("dpadLabel", s.dpadGO.transform); });
+		On<UiScreenPause>(s => { s.languageSprites = new Sprite[I2.Loc.LocalizationManager.GetAllLanguages(true).Count]; s.dpadGO = Make("dpadGO", s.transform); s.dpadLabel = Make<Text>("dpadLabel", s.dpadGO.transform); });
+		On<UiScreenDebug>(s =>
+		{
+			s.debugValueChanger = new UIDebugValueChanger[1];
+			Func<string, UnityEngine.Events.UnityAction, Button> step = (n, a) => { Button b = Make<Button>(n, s.transform); b.onClick.AddListener(a); return b; };
+			s.empButtonLeft = step("empButtonLeft", () => s.ExecuteEmp(-1));
+			s.empButtonRight = step("empButtonRight", () => s.ExecuteEmp(1));
+			s.flashButtonLeft = step("flashButtonLeft", () => s.ExecuteFlash(-1));
+			s.flashButtonRight = step("flashButtonRight", () => s.ExecuteFlash(1));
+		});
 		On<UiScreenGame>(s =>
 		{
 			s.coinPopup = Child(s, "coinPopup", typeof(Text), typeof(TweenPlayer)).GetComponent<Text>();

@@ -79,7 +79,13 @@ public static class Program
 			case "type":
 				string[] t = arg.Split(new[] { ' ' }, 2);
 				InputField f = Find<InputField>(t[0], x => true);
-				if (f == null) return "no active input field '" + t[0] + "'";
+				Dropdown dd = f == null ? Find<Dropdown>(t[0], x => true) : null;
+				if (dd != null && t.Length > 1 && dd.options.FindIndex(o => o.text == t[1]) is int i && i >= 0)
+				{
+					dd.value = i;
+					return "picked " + t[1] + " in " + dd.name;
+				}
+				if (f == null) return "no active input field or dropdown option '" + arg + "'";
 				f.text = t.Length > 1 ? t[1] : "";
 				f.onEndEdit.Invoke(f.text);
 				return "typed into " + f.name;
@@ -162,7 +168,8 @@ public static class Program
 			o.Add("[" + r.name + "]");
 			string texts = string.Join(" | ", r.GetComponentsInChildren<Text>().Where(x => x.text.Length > 0 && x.GetComponentInParent<Selectable>() == null && x.GetComponentInParent<EventTrigger>() == null).Select(x => x.name + "=" + x.text.Replace("\n", " ")));
 			if (texts.Length > 0) o.Add("  texts: " + texts);
-			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => x is Button || x is Toggle).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "")));
+			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => x is Button || x is Toggle || x is InputField || x is Dropdown).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "")
+				+ (x is InputField fi ? " [" + fi.text + "]" : x is Dropdown dd && dd.options.Count > 0 ? " [" + dd.options[dd.value].text + "]" : "")));
 			if (buttons.Length > 0) o.Add("  buttons: " + buttons);
 			string pads = string.Join(", ", r.GetComponentsInChildren<EventTrigger>().Select(x => x.name));
 			if (pads.Length > 0) o.Add("  press/release: " + pads);

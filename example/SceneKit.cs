@@ -210,8 +210,8 @@ public static class SceneKit
 			if (kind != typeof(EventTrigger))
 			{
 				Func<string, string, bool> within = (field, handler) => Words(field).Length > 0 && Words(field).Split(' ').All(Words(handler).Split(' ').Contains);
-				control = Fields(m.GetType()).Where(f => f.FieldType == kind && (Words(f.Name) == Words(n) || within(f.Name, n) && handlers.Count(x => within(f.Name, x.Name)) == 1))
-					.OrderBy(f => Words(f.Name) != Words(n)).Select(f => f.GetValue(m) as Component).FirstOrDefault(c => c != null);
+				control = Fields(m.GetType()).Where(f => (f.FieldType == kind || kind == typeof(Button) && f.FieldType == typeof(Toggle)) && (Words(f.Name) == Words(n) || within(f.Name, n) && handlers.Count(x => within(f.Name, x.Name)) == 1))
+					.OrderBy(f => f.FieldType != kind).ThenBy(f => Words(f.Name) != Words(n)).Select(f => f.GetValue(m) as Component).FirstOrDefault(c => c != null);
 			}
 			if (control == null)
 			{
