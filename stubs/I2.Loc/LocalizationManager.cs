@@ -1,4 +1,4 @@
-// Stand-in for I2 Localization's I2.Loc.LocalizationManager and ScriptLocalization: plain, terms come from Assets/Localization/I2Languages.csv.
+// Stand-in for I2 Localization's I2.Loc.LocalizationManager and ScriptLocalization: plain, terms come from Assets/Localization/I2Languages.csv; the chosen language is kept in PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,13 +10,15 @@ namespace I2.Loc
 	{
 		static List<string> s_Languages;
 		static Dictionary<string, List<string>> s_Terms;
-		static string s_Current = "English";
+		static string s_Current;
 
 		public static string CurrentLanguage
 		{
-			get { return s_Current; }
-			set { if (GetAllLanguages().Contains(value)) s_Current = value; }
+			get { return s_Current ?? (s_Current = UnityEngine.PlayerPrefs.GetString("I2 Language", GetAllLanguages()[0])); }
+			set { if (GetAllLanguages().Contains(value)) UnityEngine.PlayerPrefs.SetString("I2 Language", s_Current = value); }
 		}
+
+		internal static void Reset() { s_Current = null; }
 
 		public static List<string> GetAllLanguages(bool SkipDisabled = true)
 		{
@@ -28,7 +30,7 @@ namespace I2.Loc
 		{
 			Load();
 			List<string> row;
-			return s_Terms.TryGetValue(Term, out row) ? row[s_Languages.IndexOf(s_Current) + 1] : Term;
+			return s_Terms.TryGetValue(Term, out row) ? row[s_Languages.IndexOf(CurrentLanguage) + 1] : Term;
 		}
 
 		static void Load()

@@ -60,8 +60,19 @@ namespace UnityEngine
 			for (int n = (int)Math.Round(seconds / frameTime); n > 0 && !hasQuit; n--) Step();
 		}
 
+		static void DestroyDue()
+		{
+			foreach ((Object obj, double due) d in destroys.ToArray())
+				if (d.due <= Time.t + 1e-5)
+				{
+					destroys.Remove(d);
+					DestroyNow(d.obj);
+				}
+		}
+
 		public static void Step()
 		{
+			DestroyDue();
 			Time.Advance(frameTime);
 			Input.NextFrame();
 			SceneManager.LoadPending();
@@ -90,12 +101,7 @@ namespace UnityEngine
 			}
 			foreach (Behaviour b in Behaviours()) if (b.live && b.started) Send(b, "LateUpdate");
 			foreach (Coroutine c in routines.ToArray()) if (!c.done && c.wait is WaitForEndOfFrame) c.Step();
-			foreach ((Object obj, double due) d in destroys.ToArray())
-				if (d.due <= Time.t + 1e-5)
-				{
-					destroys.Remove(d);
-					DestroyNow(d.obj);
-				}
+			DestroyDue();
 			objects.RemoveAll(g => g.destroyed);
 			components.RemoveAll(c => c.destroyed);
 			routines.RemoveAll(c => c.done);
@@ -136,6 +142,7 @@ namespace UnityEngine
 			Physics.Reset();
 			SceneManager.Reset();
 			PlayerPrefs.data = null;
+			I2.Loc.LocalizationManager.Reset();
 			Application.platform = RuntimePlatform.Android;
 			Application.targetFrameRate = -1;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
