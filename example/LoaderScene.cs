@@ -53,27 +53,10 @@ public static class LoaderScene
 
 	public static void BuildOverscan()
 	{
-		GameObject canvas = SceneKit.Make("OverscanCalibration", null, typeof(Canvas), typeof(GraphicRaycaster));
-		OverscanManager overscan = Singleton<OverscanManager>.Instance;
+		GameObject canvas = SceneKit.Make("OverscanCalibration", null, typeof(Canvas), typeof(GraphicRaycaster), typeof(OverscanCalibration));
 		SceneKit.Make<Text>("Title", canvas.transform).text = "Overscan: fit the frame to your screen";
-		float[] size = { 1, 1 };
-		Text value = SceneKit.Make<Text>("Value", canvas.transform);
-		Action show = () => value.text = Mathf.RoundToInt(size[0] * 100) + "% x " + Mathf.RoundToInt(size[1] * 100) + "%";
-		show();
-		foreach ((string label, int axis, float step) in new[] { ("Wider", 0, 0.01f), ("Narrower", 0, -0.01f), ("Taller", 1, 0.01f), ("Shorter", 1, -0.01f) })
-			Button(canvas.transform, label, () =>
-			{
-				size[axis] = Mathf.Clamp(size[axis] + step, 0.8f, 1);
-				overscan.Calibrate(size[0], size[1]);
-				show();
-			});
-		Button(canvas.transform, "Done", overscan.FinishCalibration);
-	}
-
-	static void Button(Transform parent, string label, UnityEngine.Events.UnityAction action)
-	{
-		Button b = SceneKit.Make<Button>(label, parent);
-		SceneKit.Make<Text>("Label", b.transform).text = label;
-		b.onClick.AddListener(action);
+		SceneKit.Fill(canvas);
+		SceneKit.Wire(canvas);
+		canvas.GetComponent<OverscanCalibration>().firstFocused = canvas.GetComponentInChildren<Button>().gameObject;
 	}
 }

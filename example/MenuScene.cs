@@ -34,11 +34,22 @@ public static class MenuScene
 			foreach (FieldInfo f in s.GetType().GetFields().Where(f => f.FieldType == typeof(RectTransform) && f.Name.EndsWith("RT")))
 				f.SetValue(s, Make(f.Name, s.transform, typeof(UiCard)).transform);
 		});
+		On<UiPlaceholderGrid>(g =>
+		{
+			for (int n = 1; n <= 8; n++)
+				foreach (string axis in new[] { "Width", "Height" })
+					typeof(UiPlaceholderGrid).GetField("placeholdersIn" + axis + n + "p").SetValue(g, Children(g, axis + n + "p", n, typeof(RectTransform)).Select((t, i) =>
+					{
+						RectTransform rt = (RectTransform)t;
+						rt.anchoredPosition = axis == "Width" ? new Vector2(300 + 200 * i, 0) : new Vector2(300, -100 * i);
+						return rt;
+					}).ToArray());
+		});
 		On<UiCard>(c => { c.tAlpha = Add<TweenAlpha>(c.gameObject); Add<CanvasGroup>(c.gameObject); });
 		On<UiCanvasGroupFader>(c => Add<CanvasGroup>(c.gameObject));
 		On<UiSub>(c =>
 		{
-			c.button = Make("button", c.transform, typeof(Button), typeof(UiMoveHandler)).GetComponent<Button>();
+			c.button = Make("ExecuteBuyButton", c.transform, typeof(Button), typeof(UiMoveHandler)).GetComponent<Button>();
 			c.buyButtonCoins = Holder(c, "buyButtonCoins", "Price", typeof(Text));
 			c.buyButtonMoney = Holder(c, "buyButtonMoney", "Price", typeof(Text));
 		});

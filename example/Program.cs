@@ -22,12 +22,13 @@ public static class Scenes
 public static class Program
 {
 	const string Help = "commands: wait S | click NAME | type NAME TEXT | press NAME | release NAME | drag NAME TARGET | key KEY | button NAME | "
-		+ "swipe up|down|left|right | tap | move up|down|left|right | pad on|off | show | quit | ?";
+		+ "swipe up|down|left|right | tap | move up|down|left|right | submit | axis NAME VALUE | pad on|off | show | quit | ?";
 
 	public static void Main(string[] args)
 	{
 		int p = Array.IndexOf(args, "--platform");
-		if (p >= 0 && p + 1 < args.Length) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[p + 1]);
+		AndroidJavaObject.television = p >= 0 && p + 1 < args.Length && args[p + 1] == "AndroidTV";
+		if (p >= 0 && p + 1 < args.Length) Application.platform = AndroidJavaObject.television ? RuntimePlatform.Android : (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[p + 1]);
 		Scenes.Register();
 		SceneManager.LoadScene("Loader");
 		Host.Run(0.5f);
@@ -119,7 +120,18 @@ public static class Program
 			case "move":
 				if (es == null) return "no event system";
 				es.Move((MoveDirection)Enum.Parse(typeof(MoveDirection), arg, true));
-				return "selected: " + (es.currentSelectedGameObject != null ? es.currentSelectedGameObject.name : "none");
+				GameObject sel = es.currentSelectedGameObject;
+				Text near = sel?.transform.parent?.GetComponentsInChildren<Text>().FirstOrDefault(x => x.text.Length > 0 && x.GetComponentInParent<Selectable>() == null);
+				return "selected: " + (sel == null ? "none" : sel.name + (sel.transform.parent != null ? " in " + sel.transform.parent.name : "") + (near != null ? " \"" + near.text + "\"" : ""));
+			case "submit":
+				if (es == null || es.currentSelectedGameObject == null) return "nothing selected";
+				string submitted = es.currentSelectedGameObject.name;
+				es.Submit();
+				return "submitted " + submitted;
+			case "axis":
+				string[] ax = arg.Split(' ');
+				Input.SetAxis(ax[0], float.Parse(ax[1], System.Globalization.CultureInfo.InvariantCulture));
+				return "";
 			case "pad":
 				Input.SetJoystickNames(arg == "on" ? new[] { "Gamepad" } : new string[0]);
 				return "";
@@ -168,7 +180,7 @@ public static class Program
 			o.Add("[" + r.name + "]");
 			string texts = string.Join(" | ", r.GetComponentsInChildren<Text>().Where(x => x.text.Length > 0 && x.GetComponentInParent<Selectable>() == null && x.GetComponentInParent<EventTrigger>() == null).Select(x => x.name + "=" + x.text.Replace("\n", " ")));
 			if (texts.Length > 0) o.Add("  texts: " + texts);
-			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => x is Button || x is Toggle || x is InputField || x is Dropdown).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "")
+			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => x is Button || x is Toggle || x is InputField || x is Dropdown).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "") + (x.gameObject == EventSystem.current?.currentSelectedGameObject ? " (selected)" : "")
 				+ (x is InputField fi ? " [" + fi.text + "]" : x is Dropdown dd && dd.options.Count > 0 ? " [" + dd.options[dd.value].text + "]" : "")));
 			if (buttons.Length > 0) o.Add("  buttons: " + buttons);
 			string pads = string.Join(", ", r.GetComponentsInChildren<EventTrigger>().Select(x => x.name));

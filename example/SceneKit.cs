@@ -28,6 +28,7 @@ public static class SceneKit
 		GameObject go = new GameObject(name);
 		if (parent is RectTransform || components.Any(IsUi)) go.AddComponent<RectTransform>();
 		if (parent != null) go.transform.SetParent(parent, false);
+		if (parent is RectTransform && go.transform is RectTransform rt) rt.anchoredPosition = new Vector2(0, -100 * rt.GetSiblingIndex());
 		foreach (Type t in components) Add(go, t);
 		return go;
 	}

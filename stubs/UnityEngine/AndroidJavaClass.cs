@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.AndroidJavaClass: a phone (not a TV) with no Java behind it, enough for the game's scripts to run.
+// Stand-in for Unity's UnityEngine.AndroidJavaClass: a phone (a TV when the host sets AndroidJavaObject.television) with no Java behind it, enough for the game's scripts to run.
 namespace UnityEngine
 {
 	public class AndroidJavaClass : AndroidJavaObject

@@ -144,6 +144,7 @@ namespace UnityEngine
 			PlayerPrefs.data = null;
 			I2.Loc.LocalizationManager.Reset();
 			Application.platform = RuntimePlatform.Android;
+			AndroidJavaObject.television = false;
 			Application.targetFrameRate = -1;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Screen.width = 1920;

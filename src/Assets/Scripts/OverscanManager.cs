@@ -33,6 +33,7 @@ public class OverscanManager : Singleton<OverscanManager>
 
 	public void RefreshRegisteredObjects()
 	{
+		UnityEngine.Debug.Log("Overscan: " + percentWidth + " x " + percentHeight + " on " + cameras.Count + " cameras and " + canvases.Count + " canvases");
 		foreach (OverscanCamera overscanCamera in cameras)
 		{
 			overscanCamera.Refresh(percentWidth, percentHeight);

@@ -216,7 +216,6 @@ public abstract class UiSub : UiCard {
     }
 
     public void HideAllButtons() {
-        DisableButton();
         buyButtonCoins.SetActive(false);
         buyButtonMoney.SetActive(false);
         buyButtonFree.SetActive(false);
