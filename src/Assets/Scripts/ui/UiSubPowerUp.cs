@@ -57,6 +57,7 @@ public class UiSubPowerUp : UiSub
 	public void SetRewardVisible()
 	{
 		HideAllButtons();
+		EnableButton();
 		animator.SetTrigger("RewardVisible");
 	}
 

@@ -216,6 +216,7 @@ public abstract class UiSub : UiCard {
     }
 
     public void HideAllButtons() {
+        DisableButton();
         buyButtonCoins.SetActive(false);
         buyButtonMoney.SetActive(false);
         buyButtonFree.SetActive(false);
