@@ -69,7 +69,14 @@ public static class MenuScene
 			c.rewardMoney = Holder(c, "rewardMoney", "Value", typeof(Text));
 		});
 		On<UiFuse>(c => Add<CanvasGroup>(c.gameObject));
-		On<UiWire>(c => { Add<TweenAlpha>(c.gameObject); Add<CanvasGroup>(c.gameObject); Child(c, "Wire", typeof(Image)); });
+		On<UiWire>(c =>
+		{
+			Add<TweenAlpha>(c.gameObject).from = 1;
+			c.GetComponent<TweenAlpha>().to = 0;
+			Add<CanvasGroup>(c.gameObject);
+			Child(c, "Wire", typeof(Image));
+			Make<Text>("Label", Child(c, "ExecuteButton", typeof(Button))).text = c.name;
+		});
 		On<UiGameBar>(c => c.hearts = new Image[Hearts]);
 		On<UiTutorial>(c =>
 		{
@@ -108,7 +115,39 @@ public static class MenuScene
 			s.renderSprites = new Sprite[3];
 			s.containers = Children(s, "row", 3);
 		});
-		On<UiScreenMiniGames>(s => { s.hintCodeLockButtonText = Enumerable.Range(0, 8).Select(i => Holder(s, "hint" + i, "Text", typeof(Text))).ToArray(); s.rewards = new UiReward[3]; });
+		On<UiScreenMiniGames>(s =>
+		{
+			Add<CanvasGroup>(s.gameObject);
+			s.descriptionFader = Make("descriptionFader", s.transform, typeof(TweenAlpha), typeof(CanvasGroup)).GetComponent<TweenAlpha>();
+			s.descriptionFader.from = 1;
+			s.descriptionFader.to = 0;
+			s.containerHint = Make("containerHint", s.descriptionFader.transform);
+			GameObject Hint(string name, string text)
+			{
+				GameObject hint = Make(name, s.containerHint.transform);
+				Make<Text>("Text", hint.transform).text = text;
+				return hint;
+			}
+			s.hintFuses = Hint("hintFuses", "Drag each fuse onto the socket of its colour and letter");
+			s.hintCodeLock = Hint("hintCodeLock", "Key in the code");
+			s.hintDestroyChip = Hint("hintDestroyChip", "Tap when the screwdriver is over an active chip");
+			s.hintVoltageStabilization = Hint("hintVoltageStabilization", "Hold each meter's button to keep its pointer in the green zone");
+			s.hintCutWire = Hint("hintCutWire", "Cut the red wire");
+			s.hintCodeLockText = Make<Text>("hintCodeLockText", s.hintCodeLock.transform);
+			s.hintCodeLockButtonText = Enumerable.Range(0, 8).Select(i => Holder(s.hintCodeLock.transform, "hint" + i, "Text", typeof(Text))).ToArray();
+			s.rewardFader = Make<TweenAlpha>("rewardFader", s.transform);
+			s.containerReward = Make("containerReward", s.rewardFader.transform);
+			s.placeholderGrid = Make<UiPlaceholderGrid>("placeholderGrid", s.containerReward.transform);
+			s.rewards = Enumerable.Range(0, 3).Select(i => Make<UiReward>("reward" + i, s.containerReward.transform)).ToArray();
+		});
+		On<MiniGame>(m =>
+		{
+			Add<TweenAlpha>(m.gameObject);
+			m.minigameType = (MiniGameType)Enum.Parse(typeof(MiniGameType), m.GetType().Name.Substring(10));
+			m.bar = Make("bar", m.transform);
+			m.progressBar = Make("progressBar", m.bar.transform, typeof(Image), typeof(TweenAlpha)).GetComponent<Image>();
+			m.progressBarRed = Make<Image>("progressBarRed", m.bar.transform);
+		});
 		On<UiMiniGameFuses>(m =>
 		{
 			m.sockets = new UiFuseSocket[8];
@@ -127,8 +166,38 @@ public static class MenuScene
 				b.onClick.AddListener(() => m.ExecuteButtonKey(k.ToString()));
 			}
 		});
-		On<UiMiniGameDestroyChip>(m => m.switchPrefab = Prefab("Switch", null, typeof(UiSwitch)));
-		On<UiMiniGameVoltageStabilization>(m => { m.voltageMeterPrefab = Prefab("VoltageMeter", null, typeof(UiVoltageMeter)); m.placeholders = Children(m, "placeholder", 4); });
+		On<UiMiniGameDestroyChip>(m =>
+		{
+			m.switchPrefab = Prefab("Switch", go =>
+			{
+				go.GetComponent<UiSwitch>().size = 100;
+				go.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
+			}, typeof(UiSwitch));
+			m.mainSpace = Child(m, "mainSpace");
+			m.gridTransform = Make("gridTransform", m.mainSpace, typeof(HorizontalLayoutGroup)).transform;
+			m.gridTransform.GetComponent<HorizontalLayoutGroup>().spacing = 20;
+			m.sdAxisX = Make<TweenPosition>("sdAxisX", m.mainSpace);
+			m.sdAxisX.style = Tween.Style.PingPong;
+			m.sdAxisX.from = new Vector3(-480, 150, 0);
+			m.sdAxisX.to = new Vector3(480, 150, 0);
+			m.sdAxisY = Make<TweenPosition>("sdAxisY", m.sdAxisX.transform);
+			m.sdAxisY.duration = 0.1f;
+			m.sdAxisY.to = new Vector3(0, -100, 0);
+			m.sdTransform = Child(m.sdAxisY, "screwdriver");
+		});
+		On<UiMiniGameVoltageStabilization>(m =>
+		{
+			m.voltageMeterPrefab = Prefab("VoltageMeter", go =>
+			{
+				UiVoltageMeter meter = go.GetComponent<UiVoltageMeter>();
+				meter.greenBar = Child(meter, "greenBar", typeof(Image));
+				Transform button = Child(meter, "OnVoltageMeterButton");
+				meter.text1 = Make<Text>("text1", button);
+				meter.text2 = Make<Text>("text2", button);
+			}, typeof(UiVoltageMeter));
+			m.placeholders = Children(m, "placeholder", 4);
+			for (int i = 0; i < 4; i++) m.placeholders[i].localPosition = new Vector3(i % 2 == 0 ? -300 : 300, i < 2 ? 0 : -400, 0);
+		});
 		On<UiScreenPromotion>(s =>
 		{
 			s.subPowerUps = new UiSubPowerUp[3];
@@ -183,5 +252,6 @@ public static class MenuScene
 		Wire(root);
 		foreach (UiScreen s in root.GetComponentsInChildren<UiScreen>(true)) s.firstFocused = s.GetComponentsInChildren<Button>(true).FirstOrDefault()?.gameObject ?? s.firstFocused;
 		foreach (string d in new[] { "OnPressUp", "OnPressDown", "OnPressLeft", "OnPressRight" }) ui.screenGame.transform.Find(d).SetParent(ui.screenGame.dpad, false);
+		ui.screenMiniGames.transform.Find("ExecuteButtonCollect").SetParent(ui.screenMiniGames.containerReward.transform, false);
 	}
 }

@@ -159,6 +159,36 @@ public static class Program
 
 	static GameObject Named(string name) => GameObject.Find(name) ?? Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.text == name)?.gameObject;
 
+	static readonly (string name, Color c)[] colours = { ("red", Color.red), ("green", Color.green), ("blue", Color.blue), ("yellow", Color.yellow),
+		("cyan", new Color(0, 1, 1)), ("magenta", new Color(1, 0, 1)), ("white", Color.white), ("gray", Color.gray), ("black", Color.black) };
+
+	static string Colour(Color c) => colours.FirstOrDefault(x => x.c == c).name ?? c.ToString();
+
+	static float Dial(Transform t) => (360 - t.localEulerAngles.z) % 360;
+
+	static IEnumerable<string> MiniGameState(MiniGameManager mgm)
+	{
+		MiniGame m = mgm.currentMiniGame;
+		yield return "mini-game: " + m.minigameType + " difficulty " + mgm.currentDifficulty + "  time " + m.time.ToString("0.0") + " of " + m.timeMax + (m.isActive ? "" : "  (not running)");
+		string List<T>(string title, Func<T, string> item) where T : Component
+		{
+			T[] all = m.GetComponentsInChildren<T>();
+			return all.Length > 0 ? "  " + title + ": " + string.Join(", ", all.Select(x => x.name + " " + item(x))) : null;
+		}
+		IEnumerable<string> lines = new[]
+		{
+			List<UiFuse>("fuses", f => f.letter + " " + Colour(f.image.color) + (f.isPlugged ? " (plugged)" : "")),
+			List<UiFuseSocket>("sockets", x => x.text.text.Length == 0 ? "empty" : x.text.text + " " + Colour(x.image.color) + (x.isPlugged ? " (plugged)" : "")),
+			m is UiMiniGameDestroyChip d ? "  screwdriver at x " + d.mainSpace.InverseTransformPoint(d.sdTransform.position).x.ToString("0") : null,
+			List<UiSwitch>("chips", x => "at x " + x.transform.localPosition.x.ToString("0") + " " + x.state),
+			List<UiVoltageMeter>("meters", x => x.text1.text + " pointer " + Dial(x.pointer).ToString("0") + "°, green " + Dial(x.greenBar).ToString("0") + "°-"
+				+ (Dial(x.greenBar) + x.greenBar.GetComponent<Image>().fillAmount * 360).ToString("0") + "°"),
+			m is UiMiniGameVoltageStabilization v ? "  stability " + (v.voltageBarPositive.fillAmount * 100).ToString("0") + "%" : null,
+			List<UiWire>("wires", x => Colour(x.transform.Find("Wire").GetComponent<Image>().color) + (x.GetComponent<CanvasGroup>().interactable ? "" : " (cut)")),
+		};
+		foreach (string line in lines.Where(x => x != null)) yield return line;
+	}
+
 	static string Show()
 	{
 		List<string> o = new List<string>();
@@ -183,9 +213,10 @@ public static class Program
 			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => x is Button || x is Toggle || x is InputField || x is Dropdown).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "") + (x.gameObject == EventSystem.current?.currentSelectedGameObject ? " (selected)" : "")
 				+ (x is InputField fi ? " [" + fi.text + "]" : x is Dropdown dd && dd.options.Count > 0 ? " [" + dd.options[dd.value].text + "]" : "")));
 			if (buttons.Length > 0) o.Add("  buttons: " + buttons);
-			string pads = string.Join(", ", r.GetComponentsInChildren<EventTrigger>().Select(x => x.name));
+			string pads = string.Join(", ", r.GetComponentsInChildren<EventTrigger>().Select(Describe));
 			if (pads.Length > 0) o.Add("  press/release: " + pads);
 		}
+		if (ui != null && ui.currentScreen == UiManager.Screens.MiniGames) o.AddRange(MiniGameState(Singleton<MiniGameManager>.Instance));
 		GameSettings gs = Singleton<GameSettings>.Instance;
 		if (gs != null) o.Add("coins: " + (int)gs.data.coins + "  money: " + (int)gs.data.money);
 		GameMaster gm = Singleton<GameMaster>.Instance;
