@@ -187,6 +187,8 @@ public static class Program
 			List<UiWire>("wires", x => Colour(x.transform.Find("Wire").GetComponent<Image>().color) + (x.GetComponent<CanvasGroup>().interactable ? "" : " (cut)")),
 		};
 		foreach (string line in lines.Where(x => x != null)) yield return line;
+		UiReward[] rewards = Singleton<UiManager>.Instance.screenMiniGames.containerReward.GetComponentsInChildren<UiReward>();
+		if (rewards.Length > 0) yield return "  rewards: " + string.Join(", ", rewards.Select(x => (x.icon.sprite == x.spriteCoins ? "coins " : x.icon.sprite == x.spriteMoney ? "money " : "time ") + x.valueText.text));
 	}
 
 	static string Show()
