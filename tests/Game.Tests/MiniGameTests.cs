@@ -113,7 +113,7 @@ public class MiniGameTests : Fixture
 	}
 
 	[Fact]
-	public void AWrongCodeAWrongWireOrTheTimeRunningOutExplodesTheBombAndInjuresThePlayer()
+	public void AWrongCodeOrTheTimeRunningOutExplodesTheBombAndInjuresThePlayer()
 	{
 		BombBonus bomb = StepOnBonusBomb(MiniGameType.CodeLock);
 		string code = Screen.miniGameCodeLock.code;
@@ -121,15 +121,29 @@ public class MiniGameTests : Fixture
 		foreach (char c in code.Substring(1)) Program.Run("click " + c);
 		AssertLost(bomb, 2, "CodeLock");
 
-		bomb = StepOnBonusBomb(MiniGameType.CutWire);
-		Assert.Equal(1, Screen.miniGameCutWire.wires.Count(w => w.gameObject.activeSelf && w.transform.Find("Wire").GetComponent<Image>().color == Color.red));
-		Program.Run("click " + Screen.miniGameCutWire.wires.First(w => w.gameObject.activeSelf && w.transform.Find("Wire").GetComponent<Image>().color != Color.red).name);
-		AssertLost(bomb, 1, "CutWire");
-
-		Master.AddArmor(2);
 		bomb = StepOnBonusBomb(MiniGameType.Fuses);
 		Host.Run(Screen.miniGameFuses.time);
-		AssertLost(bomb, 2, "Fuses");
+		AssertLost(bomb, 1, "Fuses");
+	}
+
+	[Fact]
+	public void CuttingTheRedWireWinsAndAnyOtherWireLoses()
+	{
+		Func<UiWire, bool> red = w => w.transform.Find("Wire").GetComponent<Image>().color == Color.red;
+		for (int round = 0; round < 2; round++)
+		{
+			BombBonus bomb = StepOnBonusBomb(MiniGameType.CutWire);
+			UiWire[] wires = Screen.miniGameCutWire.wires.Where(w => w.gameObject.activeSelf).ToArray();
+			Assert.Single(wires, w => red(w));
+			Program.Run("click " + wires.First(w => red(w) == (round == 0)).name);
+			if (round == 1) AssertLost(bomb, 2, "CutWire");
+			else
+			{
+				Assert.True(LastMiniGameEvent("CutWire", true));
+				Program.Run("click Collect");
+				Host.Run(3);
+			}
+		}
 	}
 
 	[Fact]
