@@ -139,6 +139,7 @@ public static class MenuScene
 			s.containerReward = Make("containerReward", s.rewardFader.transform);
 			s.placeholderGrid = Make<UiPlaceholderGrid>("placeholderGrid", s.containerReward.transform);
 			s.rewards = Enumerable.Range(0, 3).Select(i => Make<UiReward>("reward" + i, s.containerReward.transform)).ToArray();
+			foreach (UiReward r in s.rewards) r.gameObject.SetActive(false);
 		});
 		On<MiniGame>(m =>
 		{

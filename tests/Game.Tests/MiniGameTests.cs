@@ -66,7 +66,7 @@ public class MiniGameTests : Fixture
 		Assert.True(game.isActive && game.time < time);
 		Singleton<QuestManager>.Instance.quests.First(q => q.GetType() == Quest.Type.MinigameSuccess).IsActive = true;
 		foreach (char c in game.code) Program.Run("click " + c);
-		Assert.Contains("rewards: coins +10", Program.Run("show"));
+		Assert.Contains("rewards: coins +10\n", Program.Run("show"));
 		Assert.Equal(10, Master.coins);
 		Assert.True(LastMiniGameEvent("CodeLock", true));
 		Assert.Equal(1, Data.stats.minigameSuccess);
