@@ -30,9 +30,13 @@ public static class LoaderScene
 
 		PopUpManager popUps = Persistent("PopUpManager", typeof(RectTransform), typeof(Canvas), typeof(PopUpManager)).GetComponent<PopUpManager>();
 		popUps.background = SceneKit.Make("background", popUps.transform, typeof(Image), typeof(TweenAlpha));
-		popUps.prefabRateUs = PopUp(typeof(UiPopUpRateUs));
-		popUps.prefabNotification = PopUp(typeof(UiPopUpNotification));
+		popUps.prefabRateUs = PopUp(typeof(UiPopUpRateUs), "ExecuteRateUs");
+		popUps.prefabNotification = PopUp(typeof(UiPopUpNotification), "ExecuteYes");
 		popUps.prefabICloud = PopUp(typeof(UiPopUpICloud));
+		UiPopUpICloud cloud = popUps.prefabICloud.GetComponent<UiPopUpICloud>();
+		foreach ((Component c, GameObject box) in new (Component, GameObject)[] { (cloud.loadButton, cloud.containerLoadSave), (cloud.saveButton, cloud.containerLoadSave),
+			(cloud.noButton, cloud.containerQuestion), (cloud.transform.Find("ExecuteButtonYES"), cloud.containerQuestion), (cloud.okButton, cloud.containerTransFinished) })
+			c.transform.SetParent(box.transform, false);
 
 		GameObject storeCard = SceneKit.Prefab("UiStoreCard", go =>
 		{
@@ -49,7 +53,8 @@ public static class LoaderScene
 		SceneKit.Fill(popUps.gameObject);
 	}
 
-	static GameObject PopUp(Type type) => SceneKit.Prefab(type.Name, null, type, typeof(TweenAlpha), typeof(TweenScale));
+	static GameObject PopUp(Type type, string yes = null) => SceneKit.Prefab(type.Name, yes == null ? null : (Action<GameObject>)(go => type.GetField("button").SetValue(go.GetComponent(type), SceneKit.Make<Button>(yes, go.transform))),
+		type, typeof(TweenAlpha), typeof(TweenScale));
 
 	public static void BuildOverscan()
 	{

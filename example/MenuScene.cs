@@ -103,9 +103,25 @@ public static class MenuScene
 			s.restorePrefab = Singleton<CompleteProject.Purchaser>.Instance.iapList[0].visualSettings.uiPrefab;
 		});
 		On<UiScreenPowerUps>(s => s.prefab = Prefab("PowerUpCard", null, typeof(UiSubPowerUp)));
+		On<UiScreenProfile>(s =>
+		{
+			Transform b = Child(s, "ExecuteButtonFacebook", typeof(Button));
+			s.facebookButtonObject = Make("facebookButtonObject", b);
+			s.facebookProfile = Make<Image>("facebookProfile", Make("facebookProfileObject", b).transform);
+			s.facebookProfileObject = s.facebookProfile.transform.parent.gameObject;
+			s.facebookButtonText = Make<Text>("facebookButtonText", b);
+		});
 		On<UiScreenLeaderboards>(s =>
 		{
-			s.leaderboardLinePrefab = Prefab("LeaderboardLine", null, typeof(UiLeaderboardLine));
+			s.leaderboardLinePrefab = Prefab("LeaderboardLine", go => Make<Text>("marker", (go.GetComponent<UiLeaderboardLine>().background = Make("background", go.transform)).transform).text = "(you)", typeof(UiLeaderboardLine));
+			s.uiLine1 = Make<UiLeaderboardLine>("uiLine1", s.transform);
+			s.uiLine2 = Make<UiLeaderboardLine>("uiLine2", s.transform);
+			s.uiLine3 = Make<UiLeaderboardLine>("uiLine3", s.transform);
+			ToggleGroup tabs = Add<ToggleGroup>(s.gameObject);
+			s.toggleGlobal = Make<Toggle>("toggleGlobal", s.transform);
+			s.toggleLocal = Make<Toggle>("toggleLocal", s.transform);
+			s.toggleFriends = Make<Toggle>("toggleFriends", s.transform);
+			s.toggleGlobal.group = s.toggleLocal.group = s.toggleFriends.group = tabs;
 			s.heads = new Sprite[10];
 			s.flags = new[] { "us", "gb", "de", "fr", "ru", "cz", "sk", "es", "it", "pl" }.Select(c => Sprite.Create(new Texture2D(1, 1) { name = "flag_" + c }, new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
 		});

@@ -206,6 +206,7 @@ public static class Program
 		UiPopUp popUp = Object.FindObjectOfType<UiPopUp>();
 		o.Add("pop-up: " + (popUp != null ? popUp.GetType().Name : "none"));
 		if (popUp != null) roots.Insert(0, popUp);
+		if (ui != null && ui.screenNotificationObject.activeInHierarchy) o.Add("toast: " + ui.screenNotificationText.text);
 		if (ui == null) roots.AddRange(Object.FindObjectsOfType<Canvas>());
 		foreach (Component r in roots)
 		{

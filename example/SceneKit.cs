@@ -195,11 +195,15 @@ public static class SceneKit
 					&& (h.Name.EndsWith("EndEdit") || h.Name.EndsWith("Changed") || h.Name.EndsWith("Press") || h.Name.StartsWith("OnPress") || h.Name == "OnRelease" || h.Name.EndsWith("ButtonDown") || h.Name.EndsWith("ButtonUp"))))
 					handlers.Add(h);
 		List<EventTrigger> pressed = new List<EventTrigger>();
+		Func<string, Type> kindOf = n => n.StartsWith("OnPress") || n.EndsWith("ButtonDown") || n.EndsWith("ButtonUp") || n == "OnRelease" ? typeof(EventTrigger)
+			: n.EndsWith("EndEdit") ? typeof(InputField) : n.EndsWith("Changed") ? typeof(Dropdown) : n.Contains("Toggle") ? typeof(Toggle) : typeof(Button);
+		Func<string, string[]> ws = x => Words(x).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		Func<string, string, bool> within = (field, handler) => Words(field).Length > 0 && Words(field).Split(' ').All(Words(handler).Split(' ').Contains);
 		foreach (MethodInfo h in handlers.OrderBy(x => x.Name == "OnRelease"))
 		{
 			string n = h.Name;
 			bool down = n.StartsWith("OnPress") || n.EndsWith("ButtonDown"), up = n.EndsWith("ButtonUp") || n == "OnRelease";
-			Type kind = down || up ? typeof(EventTrigger) : n.EndsWith("EndEdit") ? typeof(InputField) : n.EndsWith("Changed") ? typeof(Dropdown) : n.Contains("Toggle") ? typeof(Toggle) : typeof(Button);
+			Type kind = kindOf(n);
 			Type arg = kind == typeof(EventTrigger) ? typeof(BaseEventData) : kind == typeof(InputField) ? typeof(string) : kind == typeof(Dropdown) ? typeof(int) : kind == typeof(Toggle) ? typeof(bool) : null;
 			if (!Takes(h, arg)) continue;
 			if (n == "OnRelease" && pressed.Count > 0)
@@ -210,15 +214,17 @@ public static class SceneKit
 			Component control = null;
 			if (kind != typeof(EventTrigger))
 			{
-				Func<string, string, bool> within = (field, handler) => Words(field).Length > 0 && Words(field).Split(' ').All(Words(handler).Split(' ').Contains);
 				control = Fields(m.GetType()).Where(f => (f.FieldType == kind || kind == typeof(Button) && f.FieldType == typeof(Toggle)) && (Words(f.Name) == Words(n) || within(f.Name, n) && handlers.Count(x => within(f.Name, x.Name)) == 1))
-					.OrderBy(f => f.FieldType != kind).ThenBy(f => Words(f.Name) != Words(n)).Select(f => f.GetValue(m) as Component).FirstOrDefault(c => c != null);
+					.OrderBy(f => f.FieldType != kind).ThenBy(f => Words(f.Name) != Words(n)).Select(f => f.GetValue(m) as Component).FirstOrDefault(c => c != null)
+					?? Fields(m.GetType()).Where(f => f.FieldType == kind && ws(n).All(ws(f.Name).Contains) && handlers.All(x => x == h || kindOf(x.Name) != kind
+						|| !ws(x.Name).All(ws(f.Name).Contains) || ws(x.Name).Length < ws(n).Length)).Select(f => f.GetValue(m) as Component).FirstOrDefault(c => c != null);
 			}
 			if (control == null)
 			{
 				string stem = n.EndsWith("ButtonUp") ? n.Substring(0, n.Length - 2) : n.EndsWith("ButtonDown") ? n.Substring(0, n.Length - 4) : n;
 				Transform existing = m.transform.Find(stem) ?? m.transform.Find(n), holder = Fields(m.GetType())
-					.Where(f => (f.FieldType == typeof(GameObject) || typeof(Transform).IsAssignableFrom(f.FieldType)) && Words(f.Name) == Words(n))
+					.Where(f => (f.FieldType == typeof(GameObject) || typeof(Transform).IsAssignableFrom(f.FieldType)) && (Words(f.Name) == Words(n) || within(f.Name, n) && handlers.Count(x => within(f.Name, x.Name)) == 1))
+					.OrderBy(f => Words(f.Name) != Words(n))
 					.Select(f => (f.GetValue(m) as GameObject)?.transform ?? f.GetValue(m) as Transform).FirstOrDefault(x => x != null);
 				control = existing != null ? Add(existing.gameObject, kind) : holder?.GetComponent(kind);
 				if (control == null)
