@@ -1,5 +1,7 @@
-// Stand-in for the Facebook SDK's Facebook.Unity.FB: init succeeds, log-in signs in one local player with a blank picture and no friends, invites are logged.
+// Stand-in for the Facebook SDK's Facebook.Unity.FB: init succeeds, log-in signs in one local player with a blank picture and the friends named in FB_FRIENDS (none by default), invites are logged.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -66,7 +68,8 @@ namespace Facebook.Unity
 			if (query.Contains("/picture"))
 				result.Texture = new Texture2D(128, 128);
 			else
-				result.ResultDictionary["data"] = new List<object>();
+				result.ResultDictionary["data"] = (Environment.GetEnvironmentVariable("FB_FRIENDS") ?? "").Split(',').Where(n => n.Trim().Length > 0)
+					.Select((n, i) => (object)new Dictionary<string, object> { { "id", (100000000000002 + i).ToString() }, { "name", n.Trim() } }).ToList();
 			callback(result);
 		}
 

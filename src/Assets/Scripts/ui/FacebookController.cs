@@ -42,6 +42,7 @@ public class FacebookController : Singleton<FacebookController>
 		mePicture = null;
 		Singleton<LeaderboardData>.Instance.fbFriends.Clear();
 		Singleton<GameSettings>.Instance.data.playerFBID = string.Empty;
+		RefreshProfile();
 	}
 
 	public void Invite()
@@ -53,7 +54,11 @@ public class FacebookController : Singleton<FacebookController>
 	{
 		meID = AccessToken.CurrentAccessToken.UserId;
 		Singleton<GameSettings>.Instance.data.playerFBID = meID;
-		FB.API("/me/picture?type=square&width=128&height=128", HttpMethod.GET, result => mePicture = ToSprite(result.Texture));
+		FB.API("/me/picture?type=square&width=128&height=128", HttpMethod.GET, result =>
+		{
+			mePicture = ToSprite(result.Texture);
+			RefreshProfile();
+		});
 		FB.API("/me/friends?fields=id,name", HttpMethod.GET, OnFriends);
 	}
 
@@ -75,6 +80,14 @@ public class FacebookController : Singleton<FacebookController>
 
 		Dictionary<string, string> dict = new Dictionary<string, string> { { "friends", string.Join(", ", friends.Select(f => f.id)) } };
 		StartCoroutine(Singleton<DatabaseHandler>.Instance.IE_SynchronizeFBFriends(dict));
+	}
+
+	void RefreshProfile()
+	{
+		if (Singleton<UiManager>.Instance != null)
+		{
+			Singleton<UiManager>.Instance.screenProfile.SetFacebookVisual();
+		}
 	}
 
 	Sprite ToSprite(Texture2D texture)

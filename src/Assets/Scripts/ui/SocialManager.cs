@@ -19,6 +19,7 @@ public class SocialManager : Singleton<SocialManager>
 		Social.localUser.Authenticate(success =>
 		{
 			isSignedIn = success;
+			RefreshMainMenu();
 			if (success)
 			{
 				Singleton<GameSettings>.Instance.data.playerGCID = Social.localUser.id;
@@ -34,6 +35,15 @@ public class SocialManager : Singleton<SocialManager>
 	public void SignOut()
 	{
 		isSignedIn = false;
+		RefreshMainMenu();
+	}
+
+	void RefreshMainMenu()
+	{
+		if (Singleton<UiManager>.Instance != null)
+		{
+			Singleton<UiManager>.Instance.screenMainMenu.SetGoogleSocialVisual();
+		}
 	}
 
 	public void ReportScoreProgress(int score)
