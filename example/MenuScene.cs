@@ -80,8 +80,15 @@ public static class MenuScene
 		On<UiGameBar>(c => c.hearts = new Image[Hearts]);
 		On<UiTutorial>(c =>
 		{
+			Add<CanvasGroup>(c.gameObject);
+			c.tweenAlpha = Add<TweenAlpha>(c.gameObject);
 			c.animatorTouchSlide = Animate(Make("animatorTouchSlide", c.transform), Triggers("Idle", 1, "Horizontal", "Vertical"), true);
 			c.tutorialPromotion = Holder(c, "tutorialPromotion", "HandParent", typeof(TweenAlpha));
+			c.tutorialDefuseBomb = Make("tutorialDefuseBomb", c.transform);
+			c.tutorialSwitchToCharacters = Make("tutorialSwitchToCharacters", c.transform);
+			c.tutorialBuyCharacter = Make("tutorialBuyCharacter", c.transform);
+			c.promotionSiblingIndex = Make("promotionSiblingIndex", c.transform).transform;
+			foreach (Transform overlay in c.transform) overlay.gameObject.SetActive(false);
 		});
 		On<UiScreenMainMenu>(s => { s.cards = new UiCard[5]; s.tweenForReset = new Tween[2]; });
 		On<UiScreenQuests>(s => { s.questCards = new UiQuestCard[2]; s.cards = Children(s, "card", 3, typeof(Image), typeof(TweenPlayer)); });

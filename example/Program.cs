@@ -22,7 +22,7 @@ public static class Scenes
 public static class Program
 {
 	const string Help = "commands: wait S | click NAME | type NAME TEXT | press NAME | release NAME | drag NAME TARGET | key KEY | button NAME | "
-		+ "swipe up|down|left|right | tap | move up|down|left|right | submit | axis NAME VALUE | pad on|off | show | quit | ?";
+		+ "swipe up|down|left|right [S] | tap | move up|down|left|right | submit | axis NAME VALUE | pad on|off | show | quit | ?";
 
 	public static void Main(string[] args)
 	{
@@ -107,10 +107,13 @@ public static class Program
 				Input.PressButton(arg);
 				return "";
 			case "swipe":
-				if (!dirs.TryGetValue(arg, out Vector2 dir)) return "swipe up|down|left|right";
+				string[] sw = arg.Split(' ');
+				if (!dirs.TryGetValue(sw[0], out Vector2 dir)) return "swipe up|down|left|right [S]";
 				Vector2 end = center + dir * Screen.height * 0.2f;
 				Input.QueueTouches(new Touch { phase = TouchPhase.Began, position = center });
 				Input.QueueTouches(new Touch { phase = TouchPhase.Moved, position = end, deltaPosition = end - center });
+				for (float held = sw.Length > 1 ? float.Parse(sw[1], System.Globalization.CultureInfo.InvariantCulture) : 0; held > 0; held -= Host.frameTime)
+					Input.QueueTouches(new Touch { phase = TouchPhase.Stationary, position = end });
 				Input.QueueTouches(new Touch { phase = TouchPhase.Ended, position = end });
 				return "";
 			case "tap":
@@ -153,7 +156,7 @@ public static class Program
 
 	static T Find<T>(string name, Func<T, bool> kind) where T : Selectable
 	{
-		T[] all = Object.FindObjectsOfType<T>().Where(kind).Where(x => x.name == name || x.GetComponentsInChildren<Text>().Any(l => l.text == name)).ToArray();
+		T[] all = Object.FindObjectsOfType<T>().Where(kind).Where(x => x.name == name || x.GetComponentsInChildren<Text>().Any(l => l.text == name)).OrderBy(x => x.GetComponentInParent<UiTutorial>() == null).ToArray();
 		return all.FirstOrDefault(x => x.interactable) ?? all.FirstOrDefault();
 	}
 
@@ -207,6 +210,9 @@ public static class Program
 		o.Add("pop-up: " + (popUp != null ? popUp.GetType().Name : "none"));
 		if (popUp != null) roots.Insert(0, popUp);
 		if (ui != null && ui.screenNotificationObject.activeInHierarchy) o.Add("toast: " + ui.screenNotificationText.text);
+		string overlays = ui != null ? string.Join(", ", ui.tutorial.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)) : "";
+		if (ui != null && Singleton<TutorialManager>.Instance.state != TutorialManager.State.Done) o.Add("tutorial: " + Singleton<TutorialManager>.Instance.state + (overlays.Length > 0 ? ", showing " + overlays : ""));
+		if (overlays.Length > 0) roots.Insert(0, ui.tutorial);
 		if (ui == null) roots.AddRange(Object.FindObjectsOfType<Canvas>());
 		foreach (Component r in roots)
 		{

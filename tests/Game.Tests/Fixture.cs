@@ -19,10 +19,16 @@ public abstract class Fixture : IDisposable
 		Scenes.Register();
 	}
 
-	protected static void Boot(float seconds = 3)
+	protected static void Boot(float seconds = 3, bool tutorial = false)
 	{
+		SceneKit.Prepare[typeof(GameSettings)] = c => ((GameSettings)c).skipTutorial = !tutorial;
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Loader");
 		Host.Run(seconds);
+	}
+
+	protected static void Until(Func<bool> done)
+	{
+		for (System.Diagnostics.Stopwatch w = System.Diagnostics.Stopwatch.StartNew(); !done() && w.ElapsedMilliseconds < 5000; System.Threading.Thread.Sleep(1)) Host.Run(0.1f);
 	}
 
 	public void Dispose()

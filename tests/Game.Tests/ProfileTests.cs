@@ -35,6 +35,18 @@ public class ProfileTests : Fixture
 		Host.Run(0.5f);
 	}
 
+	static void Reply(string command)
+	{
+		Do("wait 3", command);
+		Until(() => Toast != null);
+	}
+
+	static void SignedIn()
+	{
+		Boot();
+		Until(() => Data.playerID > 0);
+	}
+
 	static void FinishRun(int bombs)
 	{
 		Do("click Play", "wait 2");
@@ -48,7 +60,7 @@ public class ProfileTests : Fixture
 	[Fact]
 	public void TheFirstStartGetsAnAccountThatTheNextStartKeeps()
 	{
-		Boot();
+		SignedIn();
 		int id = Data.playerID;
 		string secret = Data.playerSecret;
 		Assert.True(id > 0 && secret.Length > 0);
@@ -56,7 +68,7 @@ public class ProfileTests : Fixture
 		Host.Quit();
 		Host.Reset();
 		Scenes.Register();
-		Boot();
+		SignedIn();
 		Assert.Equal((id, secret, "Hunter" + id), (Data.playerID, Data.playerSecret, Data.playerName));
 	}
 
@@ -64,12 +76,13 @@ public class ProfileTests : Fixture
 	public void EachNicknameChangeGivesItsToast()
 	{
 		OtherPlayer(1, "Taken");
-		Boot();
-		Do("click Profile", "wait 1", "type profileInputField Bob");
+		SignedIn();
+		Do("click Profile", "wait 1");
+		Reply("type profileInputField Bob");
 		Assert.Equal(("Bob", "Nickname changed", PlayerNameType.own), (Data.playerName, Toast, Data.playerNameType));
-		Do("type profileInputField taken");
+		Reply("type profileInputField taken");
 		Assert.Equal(("Bob", "This nickname is already taken"), (Data.playerName, Toast));
-		Do("type profileInputField Bob!!");
+		Reply("type profileInputField Bob!!");
 		Assert.Equal(("Bob", "Nickname contains invalid characters"), (Data.playerName, Toast));
 		foreach (string refused in new[] { "", "Bob", "ABCDEFGHIJKLMNOP" })
 		{
@@ -81,15 +94,16 @@ public class ProfileTests : Fixture
 	[Fact]
 	public void ARedeemCodeAddsItsRewardOnce()
 	{
-		Boot();
-		Do("click Profile", "wait 1", "type redeemCodeInputField WELCOME");
+		SignedIn();
+		Do("click Profile", "wait 1");
+		Reply("type redeemCodeInputField WELCOME");
 		Assert.Equal((700, 8, "Code redeemed"), ((int)Data.coins, (int)Data.money, Toast));
 		Assert.Contains("welcome", Data.usedRedeemCodes);
-		Do("type redeemCodeInputField welcome");
+		Reply("type redeemCodeInputField welcome");
 		Assert.Equal((700, "Code has already been used"), ((int)Data.coins, Toast));
-		Do("type redeemCodeInputField NOPE");
+		Reply("type redeemCodeInputField NOPE");
 		Assert.Equal((700, "Code is not valid"), ((int)Data.coins, Toast));
-		Do("type redeemCodeInputField DETONATOR");
+		Reply("type redeemCodeInputField DETONATOR");
 		Assert.Equal((700, 33), ((int)Data.coins, (int)Data.money));
 		DatabaseHandler.RedeemStatus status = DatabaseHandler.RedeemStatus.OK;
 		Singleton<DatabaseHandler>.Instance.StartCoroutine(Singleton<DatabaseHandler>.Instance.IE_RedeemCode("", s => status = s));
@@ -101,12 +115,13 @@ public class ProfileTests : Fixture
 	{
 		foreach (int score in new[] { 10, 7, 4, 1 }) OtherPlayer(score);
 		Social.scores.Clear();
-		Boot();
+		SignedIn();
 		FinishRun(2);
 		Assert.Equal(2, Social.scores["highscore"]);
 		Host.Run(60);
 		Do("click Leaderboard", "wait 1");
 		UiScreenLeaderboards board = Ui.screenLeaderboards;
+		Until(() => board.GetComponentsInChildren<UiLeaderboardLine>().Length == 5);
 		string[] Names() => board.GetComponentsInChildren<UiLeaderboardLine>().Select(l => l.rank.text + l.name.text).ToArray();
 		Assert.Equal(new[] { "1.Hunter1", "2.Hunter2", "3.Hunter3", "4.Hunter5", "5.Hunter4" }, Names());
 		Assert.Equal("Hunter5", board.scrollContent.GetComponentsInChildren<UiLeaderboardLine>().Single(l => l.background.activeSelf).name.text);
