@@ -64,6 +64,8 @@ public static class MenuScene
 		On<UiQuestCard>(c => Add<TweenPlayer>(c.gameObject));
 		On<UiQuestRewardCard>(c =>
 		{
+			c.claimObject = Make("claimObject", c.transform, typeof(Button));
+			c.button = c.claimObject.GetComponent<Button>();
 			c.rewardBomb = Holder(c, "rewardBomb", "Value", typeof(Text));
 			c.rewardCoins = Holder(c, "rewardCoins", "Value", typeof(Text));
 			c.rewardMoney = Holder(c, "rewardMoney", "Value", typeof(Text));
@@ -134,7 +136,7 @@ public static class MenuScene
 		});
 		On<UiScreenThemeLetters>(s =>
 		{
-			s.letterPrefab = Prefab("Letter", go => { Make("Letter", go.transform, typeof(Text), typeof(TweenScale)); Make("Dot", go.transform); }, typeof(RectTransform), typeof(TweenScale), typeof(TweenPlayer));
+			s.letterPrefab = Prefab("Letter", go => { Make("Letter", go.transform, typeof(Text), typeof(TweenScale)); Make<Text>("Dot", go.transform).text = "_"; }, typeof(RectTransform), typeof(TweenScale), typeof(TweenPlayer));
 			s.renderSprites = new Sprite[3];
 			s.containers = Children(s, "row", 3);
 		});
