@@ -230,7 +230,13 @@ public static class MenuScene
 			s.cardMixAnimator = Animate(Make("cardMix", s.transform), Triggers("Idle", 0.5f, "Width", "Height", "MixWidth", "MixHeight", "StoreWidth", "StoreHeight"), true);
 		});
 		On<UiScreenStorage>(s => s.subPowerUps = new UiSubPowerUp[3]);
-		On<UiScreenAftermatch>(s => { s.leaderboardLines = new UiLeaderboardLine[4]; s.leaderboard = Make("leaderboard", s.transform, typeof(UiCard)); });
+		On<UiScreenAftermatch>(s =>
+		{
+			s.leaderboardLines = new UiLeaderboardLine[4];
+			s.leaderboard = Make("leaderboard", s.transform, typeof(UiCard));
+			s.highscoreTween = Add<TweenScale>(Make("highscoreTween", s.transform));
+			Make<Text>("newHighscore", s.highscoreTween.transform).text = "New highscore!";
+		});
 		On<UiScreenHQ>(s => s.scoreCard = Make("scoreCard", s.transform, typeof(UiCard)));
 		On<UiScreenOptions>(s => { s.languageSprites = new Sprite[I2.Loc.LocalizationManager.GetAllLanguages(true).Count]; s.dpadGO = Make("dpadGO", s.transform); s.dpadLabel = Make<Text>("dpadLabel", s.dpadGO.transform); });
 		On<UiScreenPause>(s => { s.languageSprites = new Sprite[I2.Loc.LocalizationManager.GetAllLanguages(true).Count]; s.dpadGO = Make("dpadGO", s.transform); s.dpadLabel = Make<Text>("dpadLabel", s.dpadGO.transform); });
@@ -251,6 +257,8 @@ public static class MenuScene
 			TweenScale warning = Child(s, "gateTimerWarning", typeof(TweenScale)).GetComponent<TweenScale>();
 			warning.style = Tween.Style.PingPong;
 			s.gateTimerWarningTween = warning;
+			s.gateTimer = (RectTransform)Child(s, "gateTimer");
+			s.gateTimerText = Child(s.gateTimer, "gateTimerText", typeof(Text)).GetComponent<Text>();
 		});
 		On<FxPreloader>(f => f.effects = new GameObject[1]);
 	}
