@@ -31,6 +31,13 @@ public abstract class Fixture : IDisposable
 		for (System.Diagnostics.Stopwatch w = System.Diagnostics.Stopwatch.StartNew(); !done() && w.ElapsedMilliseconds < 5000; System.Threading.Thread.Sleep(1)) Host.Run(0.1f);
 	}
 
+	protected static void StartRun()
+	{
+		Boot();
+		Program.Run("click Play");
+		Host.Run(3);
+	}
+
 	public void Dispose()
 	{
 		Host.Reset();
