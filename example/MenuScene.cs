@@ -251,9 +251,18 @@ public static class MenuScene
 		});
 		On<UiScreenGame>(s =>
 		{
-			s.coinPopup = Child(s, "coinPopup", typeof(Text), typeof(TweenPlayer)).GetComponent<Text>();
-			s.timePopup = Child(s, "timePopup", typeof(Text), typeof(TweenPlayer)).GetComponent<Text>();
-			s.armorPopup = Child(s, "armorPopup", typeof(Text), typeof(TweenPlayer)).GetComponent<Text>();
+			Text Popup(string name)
+			{
+				TweenScale fade = Child(s, name, typeof(Text), typeof(TweenPlayer), typeof(TweenScale)).GetComponent<TweenScale>();
+				fade.from = Vector3.one;
+				fade.to = Vector3.zero;
+				fade.delay = 1;
+				fade.duration = 0.3f;
+				return fade.GetComponent<Text>();
+			}
+			s.coinPopup = Popup("coinPopup");
+			s.timePopup = Popup("timePopup");
+			s.armorPopup = Popup("armorPopup");
 			TweenScale warning = Child(s, "gateTimerWarning", typeof(TweenScale)).GetComponent<TweenScale>();
 			warning.style = Tween.Style.PingPong;
 			s.gateTimerWarningTween = warning;
