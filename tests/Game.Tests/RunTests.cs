@@ -343,7 +343,10 @@ public class RunTests : Fixture
 		Assert.Equal(timer, bomb.timer);
 		Assert.Contains("questName=", Program.Run("show"));
 		Program.Run("click ControlsRight");
+		Program.Run("click toggleSound");
 		Assert.Equal(Controls.dpad_right, Data.options.controls);
+		Assert.False(Data.options.sound);
+		Assert.Contains("soundText=Sounds: Off", Program.Run("show"));
 		Program.Run("click ResumeGame");
 		Host.Run(1.5f);
 		Assert.Equal(UiManager.Screens.Game, Ui.currentScreen);
