@@ -301,11 +301,13 @@ public class RunTests : Fixture
 		Host.Run(1.5f);
 		Assert.True(Ui.screenGame.gateTimer.gameObject.activeSelf);
 		Gm.AddCoin(5);
-		int coins = Data.coins;
+		Gm.AddMoney(2);
+		int coins = Data.coins, money = Data.money;
 		Step("up");
 		Host.Run(2.5f);
 		Assert.Equal(UiManager.Screens.Promotion, Ui.currentScreen);
 		Assert.Equal(coins + 5, (int)Data.coins);
+		Assert.Equal(money + 2, (int)Data.money);
 		Assert.False(Ui.screenGame.gateTimer.gameObject.activeSelf);
 		Program.Run("click Continue");
 		Host.Run(5);
@@ -319,14 +321,17 @@ public class RunTests : Fixture
 		foreach (Bomb b in Bombs) b.Defuse();
 		Host.Run(1.5f);
 		Gm.AddCoin(5);
+		Gm.AddMoney(2);
 		Host.Run(int.Parse(Ui.screenGame.gateTimerText.text) + 1);
 		Assert.Equal("0", Ui.screenGame.gateTimerText.text);
 		coins = Data.coins;
+		money = Data.money;
 		Teleport(gate.x + 0.5f, gate.z - 1);
 		Step("up");
 		Host.Run(3);
 		Assert.Equal(UiManager.Screens.HQ, Ui.currentScreen);
 		Assert.Equal(coins, (int)Data.coins);
+		Assert.Equal(money, (int)Data.money);
 		Assert.Equal(5, Gm.totalCoins);
 	}
 
