@@ -81,6 +81,7 @@ public class RunTests : Fixture
 		Pad("Left");
 		Pad("Left");
 		Assert.Equal(new Vector3(-7.5f, 0, -1), At);
+		Assert.Equal(11, Data.stats.moves);
 	}
 
 	[Fact]
