@@ -398,7 +398,7 @@ public class RunTests : Fixture
 			}
 			Assert.Equal(1, (int)Data.highscore);
 			Assert.Equal(214, (int)Data.coins);
-			for (int i = 0; i < 100 && !log.ToString().Contains("&score=1 -> updateLeaderboardStatus:success"); i++) System.Threading.Thread.Sleep(20);
+			Until(() => log.ToString().Contains("&score=1 -> updateLeaderboardStatus:success"));
 			Assert.Contains("&score=1 -> updateLeaderboardStatus:success", log.ToString());
 		}
 		finally
