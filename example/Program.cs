@@ -21,7 +21,7 @@ public static class Scenes
 
 public static class Program
 {
-	const string Help = "commands: wait S | click NAME | type NAME TEXT | press NAME | release NAME | drag NAME TARGET | key KEY | button NAME | "
+	const string Help = "commands: wait S | click NAME [N] | type NAME TEXT | press NAME | release NAME | drag NAME TARGET | key KEY | button NAME | "
 		+ "swipe up|down|left|right [S] | tap | move up|down|left|right | submit | axis NAME VALUE | pad on|off | show | quit | ?";
 
 	public static void Main(string[] args)
@@ -156,9 +156,16 @@ public static class Program
 
 	static T Find<T>(string name, Func<T, bool> kind) where T : Selectable
 	{
-		T[] all = Object.FindObjectsOfType<T>().Where(kind).Where(x => x.name == name || x.GetComponentsInChildren<Text>().Any(l => l.text == name)).OrderBy(x => x.GetComponentInParent<UiTutorial>() == null).ToArray();
+		string[] parts = name.Split(' ');
+		if (parts.Length > 1 && int.TryParse(parts[parts.Length - 1], out int n))
+			return Roots().SelectMany(r => r.GetComponentsInChildren<T>()).Where(kind).Where(OnScreen).Where(x => Named(x, string.Join(" ", parts.Take(parts.Length - 1)))).Skip(n - 1).FirstOrDefault();
+		T[] all = Object.FindObjectsOfType<T>().Where(kind).Where(OnScreen).Where(x => Named(x, name)).OrderBy(x => x.GetComponentInParent<UiTutorial>() == null).ToArray();
 		return all.FirstOrDefault(x => x.interactable) ?? all.FirstOrDefault();
 	}
+
+	static bool Named(Component x, string name) => x.name == name || x.GetComponentsInChildren<Text>().Any(l => l.text == name);
+
+	static bool OnScreen(Component c) => Mathf.Abs(c.transform.position.x - c.transform.root.position.x) <= Screen.width / 2f;
 
 	static GameObject Named(string name) => GameObject.Find(name) ?? Object.FindObjectsOfType<Text>().FirstOrDefault(t => t.text == name)?.gameObject;
 
@@ -194,32 +201,39 @@ public static class Program
 		if (rewards.Length > 0) yield return "  rewards: " + string.Join(", ", rewards.Select(x => (x.icon.sprite == x.spriteCoins ? "coins " : x.icon.sprite == x.spriteMoney ? "money " : "time ") + x.valueText.text));
 	}
 
-	static string Show()
+	static List<Component> Roots()
 	{
-		List<string> o = new List<string>();
 		UiManager ui = Singleton<UiManager>.Instance;
 		List<Component> roots = new List<Component>();
 		if (ui != null)
 		{
-			o.Add("screen: " + ui.currentScreen);
 			if (ui.currentUiScreen != null) roots.Add(ui.currentUiScreen);
 			if (ui.menuBar.gameObject.activeInHierarchy && ui.menuBar.GetComponent<CanvasGroup>().alpha > 0) roots.Add(ui.menuBar);
 		}
-		else o.Add("scene: " + SceneManager.GetActiveScene().name);
+		UiPopUp popUp = Object.FindObjectOfType<UiPopUp>();
+		if (popUp != null) roots.Insert(0, popUp);
+		if (ui != null && ui.tutorial.transform.Cast<Transform>().Any(t => t.gameObject.activeSelf)) roots.Insert(0, ui.tutorial);
+		if (ui == null) roots.AddRange(Object.FindObjectsOfType<Canvas>());
+		return roots;
+	}
+
+	static string Show()
+	{
+		List<string> o = new List<string>();
+		UiManager ui = Singleton<UiManager>.Instance;
+		o.Add(ui != null ? "screen: " + ui.currentScreen : "scene: " + SceneManager.GetActiveScene().name);
 		UiPopUp popUp = Object.FindObjectOfType<UiPopUp>();
 		o.Add("pop-up: " + (popUp != null ? popUp.GetType().Name : "none"));
-		if (popUp != null) roots.Insert(0, popUp);
 		if (ui != null && ui.screenNotificationObject.activeInHierarchy) o.Add("toast: " + ui.screenNotificationText.text);
 		string overlays = ui != null ? string.Join(", ", ui.tutorial.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)) : "";
 		if (ui != null && Singleton<TutorialManager>.Instance.state != TutorialManager.State.Done) o.Add("tutorial: " + Singleton<TutorialManager>.Instance.state + (overlays.Length > 0 ? ", showing " + overlays : ""));
-		if (overlays.Length > 0) roots.Insert(0, ui.tutorial);
-		if (ui == null) roots.AddRange(Object.FindObjectsOfType<Canvas>());
+		List<Component> roots = Roots();
 		foreach (Component r in roots)
 		{
 			o.Add("[" + r.name + "]");
-			string texts = string.Join(" | ", r.GetComponentsInChildren<Text>().Where(x => x.text.Length > 0 && x.transform.lossyScale.x != 0 && x.GetComponentInParent<Selectable>() == null && x.GetComponentInParent<EventTrigger>() == null).Select(x => x.name + "=" + x.text.Replace("\n", " ")));
+			string texts = string.Join(" | ", r.GetComponentsInChildren<Text>().Where(x => x.text.Length > 0 && x.transform.lossyScale.x != 0 && OnScreen(x) && x.GetComponentInParent<Selectable>() == null && x.GetComponentInParent<EventTrigger>() == null).Select(x => x.name + "=" + x.text.Replace("\n", " ")));
 			if (texts.Length > 0) o.Add("  texts: " + texts);
-			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => x is Button || x is Toggle || x is InputField || x is Dropdown).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "") + (x.gameObject == EventSystem.current?.currentSelectedGameObject ? " (selected)" : "")
+			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => (x is Button || x is Toggle || x is InputField || x is Dropdown) && OnScreen(x)).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "") + (x.gameObject == EventSystem.current?.currentSelectedGameObject ? " (selected)" : "")
 				+ (x is InputField fi ? " [" + fi.text + "]" : x is Dropdown dd && dd.options.Count > 0 ? " [" + dd.options[dd.value].text + "]" : "")));
 			if (buttons.Length > 0) o.Add("  buttons: " + buttons);
 			string pads = string.Join(", ", r.GetComponentsInChildren<EventTrigger>().Select(Describe));
