@@ -41,7 +41,7 @@ public static class LoaderScene
 		GameObject storeCard = SceneKit.Prefab("UiStoreCard", go =>
 		{
 			UiStoreCard card = go.GetComponent<UiStoreCard>();
-			card.button = SceneKit.Make("button", go.transform, typeof(Button), typeof(UiMoveHandler), typeof(UiMoveDisabler)).GetComponent<Button>();
+			card.button = SceneKit.Make("ExecuteButtonPay", go.transform, typeof(Button), typeof(UiMoveHandler), typeof(UiMoveDisabler)).GetComponent<Button>();
 			foreach (string n in new[] { "ContentCoins", "ContentMoney", "ContentGear" }) SceneKit.Make(n, card.button.transform);
 			card.sprites = new Sprite[4];
 		}, typeof(UiStoreCard), typeof(UiCard), typeof(TweenAlpha), typeof(CanvasGroup));

@@ -25,6 +25,14 @@ public static class MenuScene
 		return go;
 	}
 
+	static GameObject Caption(GameObject go, string name, string text)
+	{
+		Make<Text>(name, go.transform).text = text;
+		return go;
+	}
+
+	static GameObject State(Component parent, string name, string state) => Caption(Make(name, parent.transform), "state", state);
+
 	static void On<T>(Action<T> prepare) where T : Component => Prepare[typeof(T)] = c => prepare((T)c);
 
 	static void Prepares()
@@ -50,10 +58,32 @@ public static class MenuScene
 		On<UiSub>(c =>
 		{
 			c.button = Make("ExecuteBuyButton", c.transform, typeof(Button), typeof(UiMoveHandler)).GetComponent<Button>();
-			c.buyButtonCoins = Holder(c, "buyButtonCoins", "Price", typeof(Text));
-			c.buyButtonMoney = Holder(c, "buyButtonMoney", "Price", typeof(Text));
+			c.buyButtonCoins = Caption(Holder(c, "buyButtonCoins", "Price", typeof(Text)), "currency", "coins");
+			c.buyButtonMoney = Caption(Holder(c, "buyButtonMoney", "Price", typeof(Text)), "currency", "money");
+			c.buyButtonFree = Caption(Make("buyButtonFree", c.transform), "currency", "free");
+			c.buyButtonVideo = Caption(Make("buyButtonVideo", c.transform), "currency", "video");
 		});
-		On<UiCharacterItem>(c => c.hearts = new GameObject[Hearts]);
+		foreach (Type t in new[] { typeof(UiSubHeal), typeof(UiSubDoubleCoins), typeof(UiSubEmpBomb), typeof(UiSubFlash), typeof(UiFreeMoney) })
+			Prepare[t] = c => Make<Text>("offer", c.transform).text = t.Name.Substring(t.Name.StartsWith("UiSub") ? 5 : 2);
+		On<UiCharacterItem>(c =>
+		{
+			c.hearts = new GameObject[Hearts];
+			c.equippedGO = State(c, "equippedGO", "Equipped");
+			c.equipGO = State(c, "equipGO", "Equip");
+			c.lockedGO = State(c, "lockedGO", "Locked");
+			c.earlyAccessGO = State(c, "earlyAccessGO", "EarlyAccess");
+			c.saleGO = Make("saleGO", c.transform);
+			c.saleText = Make<Text>("saleText", c.saleGO.transform);
+		});
+		On<UiSkinCard>(c =>
+		{
+			c.equippedGO = State(c, "equippedGO", "Equipped");
+			c.equipGO = State(c, "equipGO", "Equip");
+			c.getGO = State(c, "getGO", "Get");
+			c.newGO = State(c, "newGO", "New");
+			c.timerGO = Make("timerGO", c.transform);
+			c.timer = Make<Text>("timer", c.timerGO.transform);
+		});
 		On<UiSubPowerUp>(c =>
 		{
 			Animate(c.gameObject, Triggers("Idle", 0.3f, "StorageStart", "LootStart", "LootSwitch", "LootBuy", "Buy", "PromotionStart", "PromotionShow", "PromotionShowButtons", "HideButtons", "RewardVisible"), true);
@@ -97,6 +127,8 @@ public static class MenuScene
 		On<UiScreenCharacters>(s =>
 		{
 			s.characterSprites = new Sprite[10];
+			s.tween = Make<TweenPosition>("container", s.transform);
+			s.container = s.tween.transform;
 			s.characterPrefab = Prefab("CharacterCard", null, typeof(UiCharacterItem));
 			s.skinPrefab = Prefab("SkinCharacterCard", go =>
 			{
@@ -109,9 +141,17 @@ public static class MenuScene
 		{
 			s.buttonHome = Make("buttonHome", s.transform, typeof(Button), typeof(UiMoveHandler), typeof(UiMoveDisabler));
 			s.buttonBack = Make("buttonBack", s.transform, typeof(Button), typeof(UiMoveHandler), typeof(UiMoveDisabler));
+			s.tween = Make<TweenPosition>("cardContainer", s.transform);
+			s.tween.to = new Vector3(-1500, 0, 0);
+			s.cardContainer = s.tween.transform;
 			s.restorePrefab = Singleton<CompleteProject.Purchaser>.Instance.iapList[0].visualSettings.uiPrefab;
 		});
-		On<UiScreenPowerUps>(s => s.prefab = Prefab("PowerUpCard", null, typeof(UiSubPowerUp)));
+		On<UiScreenPowerUps>(s =>
+		{
+			s.prefab = Prefab("PowerUpCard", null, typeof(UiSubPowerUp));
+			s.tween = Make<TweenPosition>("container", s.transform);
+			s.container = s.tween.transform;
+		});
 		On<UiScreenProfile>(s =>
 		{
 			Transform b = Child(s, "ExecuteButtonFacebook", typeof(Button));
