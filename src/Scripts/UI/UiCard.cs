@@ -19,6 +19,7 @@ public class UiCard : MonoBehaviour
 		showDelay = delay;
 		showSound = withSound;
 		isShowing = true;
+		gameObject.SetActive(true);
 	}
 
 	public void Hide()

@@ -79,6 +79,7 @@ public class UiSubPowerUp : UiSub
 
 	public void LoadAnimator()
 	{
+		gameObject.SetActive(true);
 		animator.Play(animatorState, 0, 1);
 	}
 
