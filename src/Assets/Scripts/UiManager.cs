@@ -342,11 +342,10 @@ public class UiManager : Singleton<UiManager> {
 				break;
 			
 			case UiManager.Screens.Promotion: 
-				screenPromotion.Deactivate();
-			
 				if (screen == UiManager.Screens.Store) {
 					oldData = true;
 				}
+				screenPromotion.Deactivate();
 				break;
 			
 			case UiManager.Screens.Debug: 

@@ -214,7 +214,8 @@ public class UiScreenPromotion : UiScreen
 
     protected override void ScreenDeactivation()
     {
-        StorePowerUps();
+        if (!UiManager.Instance.oldData)
+            StorePowerUps();
 
 		for (int i = 0; i < subPowerUps.Length; i++)
 		{
