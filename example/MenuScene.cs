@@ -326,6 +326,18 @@ public static class MenuScene
 		ui.menuBar.fader = Add<UiCanvasGroupFader>(ui.menuBar.gameObject);
 		ui.menuBar.coinsButton = Make("coinsButton", ui.menuBar.transform, typeof(Button), typeof(UiMoveDisabler)).GetComponent<Button>();
 		ui.menuBar.moneyButton = Make("moneyButton", ui.menuBar.transform, typeof(Button), typeof(UiMoveDisabler)).GetComponent<Button>();
+		ui.menuBar.coinsPlayer = Make<TweenPlayer>("coinsPlayer", ui.menuBar.transform);
+		ui.menuBar.coinsTweenText = Make<Text>("coinsTweenText", ui.menuBar.coinsPlayer.transform);
+		ui.menuBar.moneyPlayer = Make<TweenPlayer>("moneyPlayer", ui.menuBar.transform);
+		ui.menuBar.moneyTweenText = Make<Text>("moneyTweenText", ui.menuBar.moneyPlayer.transform);
+		ui.menuBar.coinsColor = Color.yellow;
+		ui.menuBar.moneyColor = Color.green;
+		foreach (Text t in new[] { ui.menuBar.coinsTweenText, ui.menuBar.moneyTweenText })
+		{
+			TweenAlpha fade = Add<TweenAlpha>(t.gameObject);
+			fade.from = 1;
+			fade.to = 0;
+		}
 		foreach (FieldInfo f in typeof(UiManager).GetFields().Where(f => typeof(UiScreen).IsAssignableFrom(f.FieldType)))
 			f.SetValue(ui, Animate(Make(f.Name, root.transform, f.FieldType), ScreenController(), true).GetComponent(f.FieldType));
 		ui.gameBar = Make<UiGameBar>("gameBar", ui.screenGame.transform);

@@ -231,7 +231,7 @@ public static class Program
 		foreach (Component r in roots)
 		{
 			o.Add("[" + r.name + "]");
-			string texts = string.Join(" | ", r.GetComponentsInChildren<Text>().Where(x => x.text.Length > 0 && x.transform.lossyScale.x != 0 && OnScreen(x) && x.GetComponentInParent<Selectable>() == null && x.GetComponentInParent<EventTrigger>() == null).Select(x => x.name + "=" + x.text.Replace("\n", " ")));
+			string texts = string.Join(" | ", r.GetComponentsInChildren<Text>().Where(x => x.text.Length > 0 && x.transform.lossyScale.x != 0 && x.color.a > 0 && OnScreen(x) && x.GetComponentInParent<Selectable>() == null && x.GetComponentInParent<EventTrigger>() == null).Select(x => x.name + "=" + x.text.Replace("\n", " ")));
 			if (texts.Length > 0) o.Add("  texts: " + texts);
 			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => (x is Button || x is Toggle || x is InputField || x is Dropdown) && OnScreen(x)).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "") + (x.gameObject == EventSystem.current?.currentSelectedGameObject ? " (selected)" : "")
 				+ (x is InputField fi ? " [" + fi.text + "]" : x is Dropdown dd && dd.options.Count > 0 ? " [" + dd.options[dd.value].text + "]" : "")));
