@@ -10,6 +10,9 @@ public abstract class Fixture : IDisposable
 	readonly GameServer.Server server = new GameServer.Server();
 	protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+	protected static UiManager Ui => Singleton<UiManager>.Instance;
+	protected static SaveData Data => Singleton<GameSettings>.Instance.data;
+
 	protected Fixture()
 	{
 		Host.Reset();

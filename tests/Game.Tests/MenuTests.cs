@@ -4,8 +4,6 @@ using Xunit;
 
 public class MenuTests : Fixture
 {
-	static UiManager Ui => Singleton<UiManager>.Instance;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
 
 	static void Do(params string[] lines)
 	{

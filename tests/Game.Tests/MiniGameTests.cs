@@ -10,7 +10,6 @@ public class MiniGameTests : Fixture
 {
 	static UiScreenMiniGames Screen => Singleton<UiManager>.Instance.screenMiniGames;
 	static GameMaster Master => Singleton<GameMaster>.Instance;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
 
 	// A run from the menu (once), then a bonus bomb of the type on the cell above the player and a swipe onto it.
 	static BombBonus StepOnBonusBomb(MiniGameType type, float wait = 5.5f)

@@ -7,8 +7,6 @@ using Xunit;
 
 public class PadTests : Fixture
 {
-	static UiManager Ui => Singleton<UiManager>.Instance;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
 	static string Selected => EventSystem.current.currentSelectedGameObject?.name;
 	static string Outline => Ui.screenMainMenu.GetComponentInChildren<Button>(true).animationTriggers.highlightedTrigger;
 

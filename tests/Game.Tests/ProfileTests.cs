@@ -11,8 +11,6 @@ using Xunit;
 
 public class ProfileTests : Fixture
 {
-	static UiManager Ui => Singleton<UiManager>.Instance;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
 	static string Toast => Ui.screenNotificationObject.activeInHierarchy ? Ui.screenNotificationText.text : null;
 
 	static string Post(string form)

@@ -8,8 +8,6 @@ using Xunit;
 
 public class QuestTests : Fixture
 {
-	static UiManager Ui => Singleton<UiManager>.Instance;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
 	static QuestManager Quests => Singleton<QuestManager>.Instance;
 	static Quest Active => Quests.quests.Single(q => q.IsActive);
 

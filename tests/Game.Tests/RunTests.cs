@@ -5,8 +5,6 @@ using Xunit;
 public class RunTests : Fixture
 {
 	static GameMaster Gm => Singleton<GameMaster>.Instance;
-	static SaveData Data => Singleton<GameSettings>.Instance.data;
-	static UiManager Ui => Singleton<UiManager>.Instance;
 	static ObjectPoolManager Pools => Singleton<ObjectPoolManager>.Instance;
 	static Vector3 At => Bounce.instance.transform.position;
 	static Bomb[] Bombs => Singleton<BombManager>.Instance.bombList.OfType<Bomb>().Where(b => b.isInCurrentLevel && b.canBeVisibleTimer).ToArray();

@@ -5,8 +5,6 @@ using Xunit;
 
 public abstract class MenuTest : Fixture
 {
-	protected static UiManager Ui => Singleton<UiManager>.Instance;
-	protected static SaveData Data => Singleton<GameSettings>.Instance.data;
 	protected static string Show() => Program.Run("show");
 
 	protected static void Click(string name, float wait = 1.5f)

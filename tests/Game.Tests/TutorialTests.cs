@@ -4,7 +4,6 @@ using Xunit;
 
 public class TutorialTests : Fixture
 {
-	static UiManager Ui => Singleton<UiManager>.Instance;
 	static TutorialManager.State State => Singleton<TutorialManager>.Instance.state;
 	static bool Showing(GameObject overlay) => overlay.activeInHierarchy;
 
