@@ -115,6 +115,7 @@ public class ProfileTests : Fixture
 		Social.scores.Clear();
 		SignedIn();
 		FinishRun(2);
+		Until(() => System.Text.RegularExpressions.Regex.IsMatch(Post("requestID=3&pid=" + Data.playerID + "&secret=" + Data.playerSecret), "playerid(\\d+):" + Data.playerID + ";characterid\\1:\\d+;score\\1:2;"));
 		Assert.Equal(2, Social.scores["highscore"]);
 		Host.Run(60);
 		Do("click Leaderboard", "wait 1");
