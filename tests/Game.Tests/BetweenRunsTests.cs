@@ -158,6 +158,7 @@ public class BetweenRunsTests : MenuTest
 		Assert.Equal(1, Level(first));
 		Assert.Contains("Price=5 | currency=money", Show());
 		Assert.Contains("Unlocked 1/27", Show());
+		Until(() => Loot.GetRemainingTime().Length > 0);
 		Assert.False(Loot.IsFreeLoot());
 		Host.Pause(true);
 		Assert.Contains(LocalNotification.scheduled, n => n.message == "Free loot is waiting for you!" && n.delay.TotalHours > 23);
