@@ -28,6 +28,7 @@ public class BetweenRunsTests : MenuTest
 	public void AftermatchShowsTheRunWithARotatingOfferAndFriendsAndContinuesToTheMenuOrAPromotion()
 	{
 		Boot();
+		Until(() => Data.playerID > 0);
 		Die();
 		string shown = Show();
 		Assert.Contains("defusedBombsText=0", shown);
