@@ -49,7 +49,7 @@ public static class MenuScene
 					typeof(UiPlaceholderGrid).GetField("placeholdersIn" + axis + n + "p").SetValue(g, Children(g, axis + n + "p", n, typeof(RectTransform)).Select((t, i) =>
 					{
 						RectTransform rt = (RectTransform)t;
-						rt.anchoredPosition = axis == "Width" ? new Vector2(300 + 200 * i, 0) : new Vector2(300, -100 * i);
+						rt.anchoredPosition = axis == "Width" ? new Vector2(200 * i - 100 * (n - 1), 600) : new Vector2(300, -100 * i);
 						return rt;
 					}).ToArray());
 		});

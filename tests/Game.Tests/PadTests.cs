@@ -70,7 +70,7 @@ public class PadTests : Fixture
 		Do("pad on");
 		Assert.Equal("Highlighted", Outline);
 		Assert.Equal("ExecuteButtonThemeLetters", Selected);
-		Do("move down");
+		Do("move down", "move down", "move right");
 		Assert.Equal("ExecuteButtonQuests", Selected);
 		Do("submit");
 		Assert.Equal(UiManager.Screens.Quests, Ui.currentScreen);
@@ -93,14 +93,16 @@ public class PadTests : Fixture
 		Boot();
 		Do("pad on", "click Store", "move right");
 		Assert.True(Ui.screenStore.toggleMoney.isOn);
-		Do("move down", "move down", "move down", "move right");
+		Do("move right", "move right", "move right", "move right");
 		Assert.True(Ui.screenStore.toggleGear.isOn);
+		UiStoreCard card = EventSystem.current.currentSelectedGameObject.GetComponentInParent<UiStoreCard>();
+		Assert.Equal((CompleteProject.Purchaser.Type.ConvertGear, 0), (card.type, card.cardNumber));
 		Do("move left");
 		Assert.True(Ui.screenStore.toggleMoney.isOn);
 
 		Do("button ButtonB", "click Barracks", "click PowerUps");
 		Assert.StartsWith("ExecuteBuyButton", Selected);
-		Do("move down", "move down", "move down", "move right");
+		Do("move right", "move right", "move right", "move right");
 		Assert.Equal(1, Page(Ui.screenPowerUps));
 
 		Do("button ButtonB", "button ButtonB", "click Characters");

@@ -11,7 +11,7 @@ namespace SollaRex
 		{
 			Landscape,
 			Portrait,
-			UpperLandscape
+			UpperLandscape = Landscape
 		}
 
 		static readonly DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
