@@ -37,7 +37,7 @@ public abstract class Fixture : IDisposable
 	protected static void StartRun()
 	{
 		Boot();
-		Program.Run("click Play");
+		foreach (string c in new[] { "click Options", "wait 1", "click ControlsLeft", "click Home", "wait 1", "click Play" }) Program.Run(c);
 		Host.Run(3);
 	}
 

@@ -70,7 +70,7 @@ public class MenuTests : Fixture
 		Assert.Equal(0, Mixer("Sounds"));
 		Assert.Equal((2, 60), (QualitySettings.GetQualityLevel(), Application.targetFrameRate));
 
-		foreach (Controls expected in new[] { Controls.dpad_left, Controls.dpad_right, Controls.swipe })
+		foreach (Controls expected in new[] { Controls.swipe, Controls.dpad_left, Controls.dpad_right, Controls.swipe })
 		{
 			Do("click ControlsLeft");
 			Assert.Equal(expected, Data.options.controls);
@@ -115,7 +115,7 @@ public class MenuTests : Fixture
 		Assert.Equal((321, 12, 1, 1), ((int)Data.coins, (int)Data.money, Data.characters[2].bought, (int)Data.skins[1].isBought));
 		Assert.True(Singleton<QuestManager>.Instance.quests[1].IsCompleted);
 		Assert.Equal(TutorialManager.State.SwitchToCharacters, Singleton<TutorialManager>.Instance.state);
-		Assert.Equal((false, Controls.dpad_right), (Data.options.music, Data.options.controls));
+		Assert.Equal((false, Controls.dpad_left), (Data.options.music, Data.options.controls));
 		Assert.Equal(-80, Mixer("Music"));
 		Assert.Equal("Russian", I2.Loc.LocalizationManager.CurrentLanguage);
 	}

@@ -11,7 +11,7 @@ public class MiniGameTests : Fixture
 	static UiScreenMiniGames Screen => Singleton<UiManager>.Instance.screenMiniGames;
 	static GameMaster Master => Singleton<GameMaster>.Instance;
 
-	// A run from the menu (once), then a bonus bomb of the type on the cell above the player and a swipe onto it.
+	// A run from the menu (once), then a bonus bomb of the type on the cell above the player and a d-pad step onto it.
 	static BombBonus StepOnBonusBomb(MiniGameType type, float wait = 5.5f)
 	{
 		if (Singleton<UiManager>.Instance == null)
@@ -29,7 +29,8 @@ public class MiniGameTests : Fixture
 		bomb.miniGameType = type;
 		bomb.level = Master.level;
 		bomb.Activate();
-		Program.Run("swipe up");
+		Program.Run("press OnPressUp");
+		Program.Run("release OnPressUp");
 		Host.Run(wait);
 		return bomb;
 	}

@@ -23,7 +23,7 @@ public class QuestTests : Fixture
 	public void ACompletedQuestIsClaimedFromTheQuestsScreen()
 	{
 		Boot();
-		Do("click Play", "wait 2", "swipe left", "wait 0.5", "swipe right", "wait 0.5");
+		Do("click Play", "wait 2", "press OnPressLeft", "release OnPressLeft", "wait 0.5", "press OnPressRight", "release OnPressRight", "wait 0.5");
 		Assert.Equal(2, Data.stats.moves);
 		Quests.IncreaseValue(Quest.Type.Moves, 98);
 		Ui.SwitchToScreen(UiManager.Screens.MainMenu);

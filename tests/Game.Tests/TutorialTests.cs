@@ -25,9 +25,9 @@ public class TutorialTests : Fixture
 	{
 		Assert.Equal((UiManager.Screens.Game, TutorialManager.State.SlideHorizontal), (Ui.currentScreen, State));
 		Assert.True(Showing(Ui.tutorial.animatorTouchSlide.gameObject));
-		Do("swipe left 0.5", "wait 1");
+		Do("press OnPressLeft", "wait 0.5", "release OnPressLeft", "wait 1");
 		Assert.Equal(TutorialManager.State.SlideVertical, State);
-		Do("swipe up 0.5", "wait 1");
+		Do("press OnPressUp", "release OnPressUp", "press OnPressUp", "release OnPressUp", "wait 1");
 		Assert.Equal(TutorialManager.State.DefuseBomb, State);
 		Assert.True(Showing(Ui.tutorial.tutorialDefuseBomb));
 	}

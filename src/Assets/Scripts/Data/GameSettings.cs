@@ -308,7 +308,7 @@ public class GameSettings : Singleton<GameSettings>
             data.options.dpadImplicit = false;
             data.options.controls = Controls.swipe;
 
-            var tempInt = 0;
+            var tempInt = 1;
             if (tempInt == 1)
             {
                 data.options.dpad = true;
