@@ -58,8 +58,14 @@ public class ProfileTests : Fixture
 	[Fact]
 	public void TheFirstStartGetsAnAccountThatTheNextStartKeeps()
 	{
+		StringWriter log = new StringWriter();
+		TextWriter stdout = Console.Out;
+		Console.SetOut(log);
 		SignedIn();
+		Until(() => log.ToString().Contains("requestID=5"));
+		Console.SetOut(stdout);
 		int id = Data.playerID;
+		Assert.Matches("requestID=5&pid=" + id + "&.* -> status:success;", log.ToString());
 		string secret = Data.playerSecret;
 		Assert.True(id > 0 && secret.Length > 0);
 		Assert.Equal(("Hunter" + id, "US"), (Data.playerName, Data.country));

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -26,10 +27,19 @@ public class SocialManager : Singleton<SocialManager>
 				Social.localUser.LoadFriends(loaded =>
 				{
 					Dictionary<string, string> dict = new Dictionary<string, string> { { "friends", string.Join(", ", Social.localUser.friends.Select(f => f.id)) } };
-					StartCoroutine(Singleton<DatabaseHandler>.Instance.IE_SynchronizeGCFriends(dict));
+					StartCoroutine(IE_SynchronizeFriends(dict));
 				});
 			}
 		});
+	}
+
+	IEnumerator IE_SynchronizeFriends(Dictionary<string, string> dict)
+	{
+		while (Singleton<GameSettings>.Instance.data.playerID == 0)
+		{
+			yield return null;
+		}
+		yield return Singleton<DatabaseHandler>.Instance.IE_SynchronizeGCFriends(dict);
 	}
 
 	public void SignOut()
