@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's Facebook.Unity.FB: init succeeds, log-in signs in one local player with a blank picture and the friends named in FB_FRIENDS (none by default), invites are logged.
+// Stand-in for the Facebook SDK's Facebook.Unity.FB: init succeeds, log-in signs in one local player (id FB_ID) with a blank picture and the friends named in FB_FRIENDS (none by default; ids from FB_FRIEND_IDS), invites are logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,7 +51,7 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
-			AccessToken.CurrentAccessToken = new AccessToken { UserId = "100000000000001" };
+			AccessToken.CurrentAccessToken = new AccessToken { UserId = Environment.GetEnvironmentVariable("FB_ID") ?? "100000000000001" };
 			Debug.Log("FB: logged in as " + AccessToken.CurrentAccessToken.UserId + " (" + string.Join(", ", permissions) + ")");
 			callback(new Result());
 		}
@@ -68,8 +68,11 @@ namespace Facebook.Unity
 			if (query.Contains("/picture"))
 				result.Texture = new Texture2D(128, 128);
 			else
+			{
+				string[] ids = (Environment.GetEnvironmentVariable("FB_FRIEND_IDS") ?? "").Split(',').Select(id => id.Trim()).ToArray();
 				result.ResultDictionary["data"] = (Environment.GetEnvironmentVariable("FB_FRIENDS") ?? "").Split(',').Where(n => n.Trim().Length > 0)
-					.Select((n, i) => (object)new Dictionary<string, object> { { "id", (100000000000002 + i).ToString() }, { "name", n.Trim() } }).ToList();
+					.Select((n, i) => (object)new Dictionary<string, object> { { "id", i < ids.Length && ids[i].Length > 0 ? ids[i] : (100000000000002 + i).ToString() }, { "name", n.Trim() } }).ToList();
+			}
 			callback(result);
 		}
 

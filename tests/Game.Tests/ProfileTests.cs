@@ -172,6 +172,43 @@ public class ProfileTests : Fixture
 		}
 	}
 
+	static void FacebookPlayer(string id, string friendID)
+	{
+		Environment.SetEnvironmentVariable("FB_ID", id);
+		Environment.SetEnvironmentVariable("FB_FRIENDS", "Friend");
+		Environment.SetEnvironmentVariable("FB_FRIEND_IDS", friendID);
+		SignedIn();
+	}
+
+	[Fact]
+	public void TwoFacebookFriendsSeeEachOtherWithTheirScoresOnTheFriendsTabRightAfterLogIn()
+	{
+		try
+		{
+			FacebookPlayer("201", "202");
+			Do("click Profile", "wait 1", "click Log in", "key Escape", "wait 1");
+			FinishRun(3);
+			Host.Quit();
+			FB.LogOut();
+			Host.Reset();
+			Scenes.Register();
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateDirectory(Path.Combine(dataDir, "b")).FullName);
+			FacebookPlayer("202", "201");
+			Do("click Leaderboard", "wait 1", "click ToggleFriends");
+			UiScreenLeaderboards board = Ui.screenLeaderboards;
+			Assert.True(board.facebookButton.activeSelf);
+			Do("click FacebookLogin");
+			Until(() => board.GetComponentsInChildren<UiLeaderboardLine>().Length == 2);
+			Assert.Equal(new[] { "1.Hunter1 3", "2.Hunter2 0" }, board.GetComponentsInChildren<UiLeaderboardLine>().Select(l => l.rank.text + l.name.text + " " + l.highscore.text));
+			Assert.False(board.facebookButton.activeSelf);
+		}
+		finally
+		{
+			foreach (string setting in new[] { "FB_ID", "FB_FRIENDS", "FB_FRIEND_IDS" }) Environment.SetEnvironmentVariable(setting, null);
+			FB.LogOut();
+		}
+	}
+
 	[Fact]
 	public void GooglePlaySignsInAndOutFromTheMenuAndReportsAchievements()
 	{

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;
@@ -79,7 +80,15 @@ public class FacebookController : Singleton<FacebookController>
 		}
 
 		Dictionary<string, string> dict = new Dictionary<string, string> { { "friends", string.Join(", ", friends.Select(f => f.id)) } };
-		StartCoroutine(Singleton<DatabaseHandler>.Instance.IE_SynchronizeFBFriends(dict));
+		StartCoroutine(IE_SynchronizeFriends(dict));
+	}
+
+	IEnumerator IE_SynchronizeFriends(Dictionary<string, string> dict)
+	{
+		yield return Singleton<DatabaseHandler>.Instance.IE_SynchronizeFBFriends(dict);
+		Singleton<LeaderboardData>.Instance.leaderboard.Clear();
+		yield return Singleton<DatabaseHandler>.Instance.IE_RequestLeaderboard();
+		RefreshLeaderboards();
 	}
 
 	void RefreshProfile()
@@ -87,6 +96,14 @@ public class FacebookController : Singleton<FacebookController>
 		if (Singleton<UiManager>.Instance != null)
 		{
 			Singleton<UiManager>.Instance.screenProfile.SetFacebookVisual();
+		}
+	}
+
+	void RefreshLeaderboards()
+	{
+		if (Singleton<UiManager>.Instance != null && Singleton<UiManager>.Instance.currentScreen == UiManager.Screens.Leaderboards && Singleton<UiManager>.Instance.screenLeaderboards.leaderboard == UiScreenLeaderboards.LeaderboardType.Friends)
+		{
+			Singleton<UiManager>.Instance.screenLeaderboards.ExecuteToggleFriends();
 		}
 	}
 
