@@ -37,6 +37,14 @@ public class QuestTests : Fixture
 		Assert.Equal((300, 1), ((int)Data.coins, Quests.quests.IndexOf(Active)));
 		Assert.True(Quests.quests[0].IsCompleted);
 		Assert.InRange(Functions.FromUnixTime(Quests.quests[5].unlockTime) - DateTime.UtcNow, TimeSpan.FromMinutes(119), TimeSpan.FromMinutes(120));
+		Do("click Continue", "wait 1");
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<UiPopUpNotification>());
+		Do("click Yes", "wait 1");
+		Host.Quit();
+		Host.Reset();
+		Scenes.Register();
+		Boot();
+		Assert.Null(UnityEngine.Object.FindObjectOfType<UiPopUpNotification>());
 	}
 
 	[Fact]

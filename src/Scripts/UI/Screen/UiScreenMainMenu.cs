@@ -194,6 +194,11 @@ public class UiScreenMainMenu : UiScreen
 			Singleton<GameSettings>.Instance.data.dialogs.showed_rate = 3;
 			Singleton<PopUpManager>.Instance.ShowRateUs ();
 		}
+		if (Singleton<GameSettings>.Instance.data.dialogs.showed_notification == 0)
+		{
+			Singleton<GameSettings>.Instance.data.dialogs.showed_notification = 1;
+			Singleton<PopUpManager>.Instance.ShowNotification ();
+		}
 		skinImage.enabled = false;
 		for (int i = 0; i < Singleton<GameSettings>.Instance.data.skins.Count; i++) 
 		{
