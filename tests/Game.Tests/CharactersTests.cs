@@ -17,6 +17,9 @@ public class CharactersTests : MenuTest
 		Swipe("left");
 		Assert.Contains("rankText=16 | state=Locked | rankText=18", Show());
 		Swipe("right");
+		Card(1).ExecuteBuyButton();
+		Host.Run(1);
+		Assert.Equal(UiManager.Screens.Characters, Ui.currentScreen);
 		Click("ArrowLeft");
 		Assert.Contains("rankText=0", Show());
 		Click("Home");

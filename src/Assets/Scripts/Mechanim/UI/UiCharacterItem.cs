@@ -81,6 +81,10 @@ public class UiCharacterItem : UiSub
 
 	public override void ExecuteBuyButton()
 	{
+		if (Singleton<UiManager>.Instance.currentScreen == UiManager.Screens.Characters && !Singleton<UiManager>.Instance.screenCharacters.isButtonInteractable)
+		{
+			return;
+		}
 		switch (State)
 		{
 			case CharacterPreferences.StateType.Unlocked:
