@@ -126,7 +126,7 @@ public class ProfileTests : Fixture
 		Host.Run(60);
 		Do("click Leaderboard", "wait 1");
 		UiScreenLeaderboards board = Ui.screenLeaderboards;
-		Until(() => board.GetComponentsInChildren<UiLeaderboardLine>().Length == 5);
+		Until(() => Names().Contains("4.Hunter5"));
 		string[] Names() => board.GetComponentsInChildren<UiLeaderboardLine>().Select(l => l.rank.text + l.name.text).ToArray();
 		Assert.Equal(new[] { "1.Hunter1", "2.Hunter2", "3.Hunter3", "4.Hunter5", "5.Hunter4" }, Names());
 		Assert.Equal("Hunter5", board.scrollContent.GetComponentsInChildren<UiLeaderboardLine>().Single(l => l.background.activeSelf).name.text);
