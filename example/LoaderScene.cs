@@ -38,19 +38,26 @@ public static class LoaderScene
 			(cloud.noButton, cloud.containerQuestion), (cloud.transform.Find("ExecuteButtonYES"), cloud.containerQuestion), (cloud.okButton, cloud.containerTransFinished) })
 			c.transform.SetParent(box.transform, false);
 
-		GameObject storeCard = SceneKit.Prefab("UiStoreCard", go =>
-		{
-			UiStoreCard card = go.GetComponent<UiStoreCard>();
-			card.button = SceneKit.Make("ExecuteButtonPay", go.transform, typeof(Button), typeof(UiMoveHandler), typeof(UiMoveDisabler)).GetComponent<Button>();
-			foreach (string n in new[] { "ContentCoins", "ContentMoney", "ContentGear" }) SceneKit.Make(n, card.button.transform);
-			card.sprites = new Sprite[4];
-		}, typeof(UiStoreCard), typeof(UiCard), typeof(TweenAlpha), typeof(CanvasGroup));
+		GameObject storeCard = StoreCard("UiStoreCard", "ExecuteButtonPay");
 		CompleteProject.Purchaser purchaser = Singleton<CompleteProject.Purchaser>.Instance;
 		foreach (CompleteProject.Purchaser.IAPProduct p in purchaser.iapList) p.visualSettings.uiPrefab = storeCard;
 		foreach (CompleteProject.Purchaser.ConsumableItem c in purchaser.consumablesList) c.visualSettings.uiPrefab = storeCard;
 
 		foreach (Type t in managers) SceneKit.Fill(GameObject.Find(t.Name));
 		SceneKit.Fill(popUps.gameObject);
+	}
+
+	public static GameObject StoreCard(string name, string button)
+	{
+		GameObject card = SceneKit.Prefab(name, go =>
+		{
+			UiStoreCard c = go.GetComponent<UiStoreCard>();
+			c.button = SceneKit.Make(button, go.transform, typeof(Button), typeof(UiMoveHandler), typeof(UiMoveDisabler)).GetComponent<Button>();
+			foreach (string n in new[] { "ContentCoins", "ContentMoney", "ContentGear" }) SceneKit.Make(n, c.button.transform);
+			c.sprites = new Sprite[4];
+		}, typeof(UiStoreCard), typeof(UiCard), typeof(TweenAlpha), typeof(CanvasGroup));
+		GameObject.DestroyImmediate(card.transform.Find(button == "ExecuteButtonPay" ? "ExecuteRestorePurchases" : "ExecuteButtonPay").gameObject);
+		return card;
 	}
 
 	static GameObject PopUp(Type type, string yes = null) => SceneKit.Prefab(type.Name, yes == null ? null : (Action<GameObject>)(go => type.GetField("button").SetValue(go.GetComponent(type), SceneKit.Make<Button>(yes, go.transform))),

@@ -144,7 +144,13 @@ public static class MenuScene
 			s.tween = Make<TweenPosition>("cardContainer", s.transform);
 			s.tween.to = new Vector3(-1500, 0, 0);
 			s.cardContainer = s.tween.transform;
-			s.restorePrefab = Singleton<CompleteProject.Purchaser>.Instance.iapList[0].visualSettings.uiPrefab;
+			ToggleGroup tabs = Add<ToggleGroup>(s.gameObject);
+			s.toggleCoins = Make<Toggle>("toggleCoins", s.transform);
+			s.toggleMoney = Make<Toggle>("toggleMoney", s.transform);
+			s.toggleGear = Make<Toggle>("toggleGear", s.transform);
+			s.toggleSpecial = Make<Toggle>("toggleSpecial", s.transform);
+			s.toggleCoins.group = s.toggleMoney.group = s.toggleGear.group = s.toggleSpecial.group = tabs;
+			s.restorePrefab = LoaderScene.StoreCard("UiRestoreCard", "ExecuteRestorePurchases");
 		});
 		On<UiScreenPowerUps>(s =>
 		{

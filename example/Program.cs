@@ -236,7 +236,7 @@ public static class Program
 			string buttons = string.Join(", ", r.GetComponentsInChildren<Selectable>().Where(x => (x is Button || x is Toggle || x is InputField || x is Dropdown) && OnScreen(x)).Select(x => Describe(x) + (x.interactable ? "" : " (off)") + (x is Toggle tg && tg.isOn ? " (on)" : "") + (x.gameObject == EventSystem.current?.currentSelectedGameObject ? " (selected)" : "")
 				+ (x is InputField fi ? " [" + fi.text + "]" : x is Dropdown dd && dd.options.Count > 0 ? " [" + dd.options[dd.value].text + "]" : "")));
 			if (buttons.Length > 0) o.Add("  buttons: " + buttons);
-			string pads = string.Join(", ", r.GetComponentsInChildren<EventTrigger>().Select(Describe));
+			string pads = string.Join(", ", r.GetComponentsInChildren<EventTrigger>().Where(x => x.GetComponent<Selectable>() == null).Select(Describe));
 			if (pads.Length > 0) o.Add("  press/release: " + pads);
 		}
 		if (ui != null && ui.currentScreen == UiManager.Screens.MiniGames) o.AddRange(MiniGameState(Singleton<MiniGameManager>.Instance));

@@ -1,13 +1,13 @@
-// Stand-in for Unity's UnityEngine.EventSystems.EventTrigger (pointer down and up entries): plain, it forwards those events to its callbacks.
+// Stand-in for Unity's UnityEngine.EventSystems.EventTrigger (pointer down, up and click entries): plain, it forwards those events to its callbacks.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-	public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
+	public enum EventTriggerType { PointerDown = 2, PointerUp = 3, PointerClick = 4 }
 
-	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 	{
 		[Serializable]
 		public class TriggerEvent : UnityEvent<BaseEventData> { }
@@ -28,5 +28,6 @@ namespace UnityEngine.EventSystems
 
 		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
 		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }
 	}
 }

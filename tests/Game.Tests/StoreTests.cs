@@ -33,6 +33,7 @@ public class StoreTests : MenuTest
 		Assert.DoesNotContain("Handful of Coins", Show());
 		Click("Right");
 		Assert.Contains("title=Gear Swap | priceText=5", Show());
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Show(), "\\(on\\)"));
 		Swipe("left");
 		Assert.Contains("title=New Skin | priceText=$1.99", Show());
 		Click("Right");
@@ -88,7 +89,7 @@ public class StoreTests : MenuTest
 	{
 		Boot();
 		Click("StoreCoins");
-		Assert.DoesNotContain(Object.FindObjectsOfType<UiStoreCard>(), c => c.type == CompleteProject.Purchaser.Type.Restore);
+		Assert.All(Object.FindObjectsOfType<UiStoreCard>(), c => Assert.Equal("ExecuteButtonPay", c.GetComponentsInChildren<UnityEngine.UI.Button>().Single().name));
 		Host.Reset();
 		Scenes.Register();
 		Application.platform = RuntimePlatform.IPhonePlayer;
@@ -96,7 +97,8 @@ public class StoreTests : MenuTest
 		Click("StoreCoins");
 		Click("ToggleSpecial");
 		Assert.Contains("priceText=N/A", Show());
-		Click("RestorePurchases 3");
+		Assert.Equal("ExecuteRestorePurchases", Object.FindObjectsOfType<UiStoreCard>().Single(c => c.type == CompleteProject.Purchaser.Type.Restore).GetComponentsInChildren<UnityEngine.UI.Button>().Single().name);
+		Click("RestorePurchases");
 		Assert.Equal(200, (int)Data.coins);
 		Assert.All(Data.skins, s => Assert.Equal(0, (int)s.isBought));
 	}
