@@ -76,6 +76,10 @@ public static class Program
 				Selectable s = Find<Selectable>(arg, x => x is Button || x is Toggle);
 				if (s == null) return "no active button or toggle '" + arg + "'";
 				if (!s.interactable) return Describe(s) + " is not interactable";
+				Vector2 at = center + (Vector2)(s.transform.position - s.transform.root.position);
+				Input.QueueTouches(new Touch { phase = TouchPhase.Began, position = at, tapCount = 1 });
+				Host.Run(Host.frameTime);
+				Input.QueueTouches(new Touch { phase = TouchPhase.Ended, position = at, tapCount = 1 });
 				return es != null && es.Click(s.gameObject) ? "clicked " + Describe(s) : "click on " + Describe(s) + " did not reach it (input blocked)";
 			case "type":
 				string[] t = arg.Split(new[] { ' ' }, 2);

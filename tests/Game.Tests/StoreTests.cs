@@ -57,6 +57,8 @@ public class StoreTests : MenuTest
 		Click("StoreCoins");
 		Click("Pay 1");
 		Assert.Equal(200, (int)Data.coins);
+		Swipe("left");
+		Swipe("right");
 		StandInStore.payNextPurchase = true;
 		Click("Pay 1");
 		Assert.Equal(700, (int)Data.coins);
