@@ -33,6 +33,12 @@ public static class MenuScene
 
 	static GameObject State(Component parent, string name, string state) => Caption(Make(name, parent.transform), "state", state);
 
+	static void Inside(UiScreen s, params string[] cards)
+	{
+		foreach (string[] card in cards.Select(c => c.Split(' ')))
+			foreach (string child in card.Skip(1)) s.transform.Find(child).SetParent((Transform)s.GetType().GetField(card[0]).GetValue(s), false);
+	}
+
 	static void On<T>(Action<T> prepare) where T : Component => Prepare[typeof(T)] = c => prepare((T)c);
 
 	static void Prepares()
@@ -122,7 +128,13 @@ public static class MenuScene
 			c.promotionSiblingIndex = Make("promotionSiblingIndex", c.transform).transform;
 			foreach (Transform overlay in c.transform) overlay.gameObject.SetActive(false);
 		});
-		On<UiScreenMainMenu>(s => { s.cards = new UiCard[5]; s.tweenForReset = new Tween[2]; });
+		On<UiScreenMainMenu>(s =>
+		{
+			s.cards = new UiCard[5];
+			s.tweenForReset = new Tween[2];
+			s.characterNotifText = Make<Text>("characterNotifText", (s.characterNotif = Make("characterNotif", s.transform)).transform);
+			s.barracksNotifText = Make<Text>("barracksNotifText", (s.barracksNotif = Make("barracksNotif", s.transform)).transform);
+		});
 		On<UiScreenQuests>(s => { s.questCards = new UiQuestCard[2]; s.cards = Children(s, "card", 3, typeof(Image), typeof(TweenPlayer)); });
 		On<UiScreenCharacters>(s =>
 		{
@@ -352,6 +364,13 @@ public static class MenuScene
 		foreach (GameObject o in others) Fill(o);
 		Wire(root);
 		foreach (UiScreen s in root.GetComponentsInChildren<UiScreen>(true)) s.firstFocused = s.GetComponentsInChildren<Button>(true).FirstOrDefault()?.gameObject ?? s.firstFocused;
+		Inside(ui.screenOptions, "soundsRT toggleSound soundsButtonText", "musicRT toggleMusic musicButtonText", "fpsRT toggleFps fpsButtonText", "replayRT toggleReplay replayButtonText",
+			"controlsRT controlsButton controlsLabel dpadGO swipeGO controlsArrow1 controlsArrow2 ExecuteButtonControlsLeft ExecuteButtonControlsRight",
+			"languageRT languageButton languageButtonText languageImage languageArrow1 languageArrow2 ExecuteButtonLanguageLeft ExecuteButtonLanguageRight");
+		Inside(ui.screenProfile, "profileRT profileInputField", "cloudRT cloudButton", "facebookRT ExecuteButtonFacebook", "friendsRT ExecuteButtonFriends",
+			"achievementsRT ExecuteButtonAchievements", "leaderboardsRT ExecuteButtonLeaderboards", "emailRT ExecuteButtonEmail", "redeemCodeRT redeemCodeInputField");
+		ui.screenOptions.firstFocused = ui.screenOptions.toggleSound.gameObject;
+		ui.screenProfile.firstFocused = ui.screenProfile.cloudButton.gameObject;
 		foreach (string d in new[] { "OnPressUp", "OnPressDown", "OnPressLeft", "OnPressRight" }) ui.screenGame.transform.Find(d).SetParent(ui.screenGame.dpad, false);
 		ui.screenMiniGames.transform.Find("ExecuteButtonCollect").SetParent(ui.screenMiniGames.containerReward.transform, false);
 	}

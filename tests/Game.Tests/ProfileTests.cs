@@ -233,7 +233,9 @@ public class ProfileTests : Fixture
 		Application.platform = RuntimePlatform.IPhonePlayer;
 		Boot();
 		Assert.False(Ui.screenMainMenu.googleSocial.activeSelf);
-		Do("click Profile", "wait 1", "click Cloud", "wait 1");
+		Do("click Profile", "wait 1");
+		Assert.StartsWith("no active", Program.Run("type redeemCodeInputField WELCOME"));
+		Do("click Cloud", "wait 1");
 		UiPopUpICloud cloud = UnityEngine.Object.FindObjectOfType<UiPopUpICloud>();
 		Assert.Equal("Last save: None", cloud.date.text);
 		Assert.False(cloud.loadButton.interactable);
