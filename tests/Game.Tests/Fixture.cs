@@ -29,6 +29,14 @@ public abstract class Fixture : IDisposable
 		Host.Run(seconds);
 	}
 
+	protected static void Restart(bool tutorial = false)
+	{
+		Host.Quit();
+		Host.Reset();
+		Scenes.Register();
+		Boot(tutorial: tutorial);
+	}
+
 	protected static void Until(Func<bool> done)
 	{
 		for (System.Diagnostics.Stopwatch w = System.Diagnostics.Stopwatch.StartNew(); !done() && w.ElapsedMilliseconds < 5000; System.Threading.Thread.Sleep(1)) Host.Run(0.1f);

@@ -106,11 +106,7 @@ public class MenuTests : Fixture
 		Singleton<QuestManager>.Instance.quests[1].IsCompleted = true;
 		Singleton<TutorialManager>.Instance.state = TutorialManager.State.SwitchToCharacters;
 		Do("click Options", "click Music", "click ControlsRight", "click LanguageRight");
-		Host.Quit();
-
-		Host.Reset();
-		Scenes.Register();
-		Boot();
+		Restart();
 		Assert.False(Singleton<GameSettings>.Instance.firstGameStart);
 		Assert.Equal((321, 12, 1, 1), ((int)Data.coins, (int)Data.money, Data.characters[2].bought, (int)Data.skins[1].isBought));
 		Assert.True(Singleton<QuestManager>.Instance.quests[1].IsCompleted);

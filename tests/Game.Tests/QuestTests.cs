@@ -40,10 +40,7 @@ public class QuestTests : Fixture
 		Do("click Continue", "wait 1");
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<UiPopUpNotification>());
 		Do("click Yes", "wait 1");
-		Host.Quit();
-		Host.Reset();
-		Scenes.Register();
-		Boot();
+		Restart();
 		Assert.Null(UnityEngine.Object.FindObjectOfType<UiPopUpNotification>());
 	}
 

@@ -13,14 +13,6 @@ public class TutorialTests : Fixture
 		Host.Run(0.5f);
 	}
 
-	static void Restart()
-	{
-		Host.Quit();
-		Host.Reset();
-		Scenes.Register();
-		Boot(tutorial: true);
-	}
-
 	static void Slides()
 	{
 		Assert.Equal((UiManager.Screens.Game, TutorialManager.State.SlideHorizontal), (Ui.currentScreen, State));
@@ -41,7 +33,7 @@ public class TutorialTests : Fixture
 		Slides();
 		Bombs()[0].Explode();
 		Host.Run(4);
-		Restart();
+		Restart(tutorial: true);
 		Slides();
 		foreach (Bomb b in Bombs()) b.StartDefusing();
 		Host.Run(15);
@@ -82,7 +74,7 @@ public class TutorialTests : Fixture
 		})
 		{
 			Singleton<TutorialManager>.Instance.state = saved;
-			Restart();
+			Restart(tutorial: true);
 			Assert.Equal((screen, resumed), (Ui.currentScreen, State));
 		}
 	}
