@@ -48,7 +48,7 @@ public static class RunView
 			Put(u.transform.position, u is Sniper ? 'S' : u is Grenadier ? 'G' : u is TaserUnit ? 'Z' : 'D');
 		List<BaseBomb> bombs = Singleton<BombManager>.Instance.bombList.Where(b => b.gameObject.activeInHierarchy && b.canBeVisibleTimer).ToList();
 		foreach (BaseBomb b in bombs) Put(b.transform.position, b is Bomb ? 'B' : 'M');
-		Put(p, rows.TryGetValue(pz, out char[] here) && Col(p.x) >= 0 && Col(p.x) < 16 && here[Col(p.x)] == 'X' ? '!' : '@');
+		Put(p, rows.TryGetValue(pz, out char[] here) && here.ElementAtOrDefault(Col(p.x)) == 'X' ? '!' : '@');
 		yield return "hearts " + bar.hearts.Count(h => h.gameObject.activeSelf && h.sprite == bar.heartFull) + "/" + bar.hearts.Count(h => h.gameObject.activeSelf)
 			+ "  defused " + gm.totalDefusedBombs + "  level " + gm.level + (gm.player.magnetTime > 0 ? "  magnet " + gm.player.magnetTime.ToString("0.#") + "s" : "")
 			+ (gm.empCooldown > 0 ? "  emp cooldown " + Mathf.CeilToInt(gm.empCooldown) + "s" : "") + (gm.flashCooldown > 0 ? "  flash cooldown " + Mathf.CeilToInt(gm.flashCooldown) + "s" : "")
