@@ -36,7 +36,8 @@ public static class MenuScene
 	static void Inside(UiScreen s, params string[] cards)
 	{
 		foreach (string[] card in cards.Select(c => c.Split(' ')))
-			foreach (string child in card.Skip(1)) s.transform.Find(child).SetParent((Transform)s.GetType().GetField(card[0]).GetValue(s), false);
+			foreach (string child in card.Skip(1))
+				s.transform.Find(child).SetParent(s.GetType().GetField(card[0]).GetValue(s) is GameObject g ? g.transform : ((Component)s.GetType().GetField(card[0]).GetValue(s)).transform, false);
 	}
 
 	static void On<T>(Action<T> prepare) where T : Component => Prepare[typeof(T)] = c => prepare((T)c);
@@ -364,9 +365,17 @@ public static class MenuScene
 		foreach (GameObject o in others) Fill(o);
 		Wire(root);
 		foreach (UiScreen s in root.GetComponentsInChildren<UiScreen>(true)) s.firstFocused = s.GetComponentsInChildren<Button>(true).FirstOrDefault()?.gameObject ?? s.firstFocused;
+		string[] arrows = { "controlsArrow1 ExecuteButtonControlsLeft", "controlsArrow2 ExecuteButtonControlsRight", "languageArrow1 ExecuteButtonLanguageLeft", "languageArrow2 ExecuteButtonLanguageRight" };
+		Inside(ui.screenOptions, arrows);
+		Inside(ui.screenPause, arrows);
 		Inside(ui.screenOptions, "soundsRT toggleSound soundsButtonText", "musicRT toggleMusic musicButtonText", "fpsRT toggleFps fpsButtonText", "replayRT toggleReplay replayButtonText",
-			"controlsRT controlsButton controlsLabel dpadGO swipeGO controlsArrow1 controlsArrow2 ExecuteButtonControlsLeft ExecuteButtonControlsRight",
-			"languageRT languageButton languageButtonText languageImage languageArrow1 languageArrow2 ExecuteButtonLanguageLeft ExecuteButtonLanguageRight");
+			"controlsRT controlsButton controlsLabel dpadGO swipeGO controlsArrow1 controlsArrow2", "languageRT languageButton languageButtonText languageImage languageArrow1 languageArrow2");
+		Inside(ui.screenPause, "questCard questProgressBar questProgress questProgressPercent questCountText questName questTimer questCompleted", "soundCard toggleSound soundText",
+			"musicCard toggleMusic musicText", "controlsCard controlsButton controlsLabel dpadGO swipeGO controlsArrow1 controlsArrow2",
+			"languageCard languageButton languageButtonText languageImage languageArrow1 languageArrow2");
+		foreach (UiScreen s in new UiScreen[] { ui.screenOptions, ui.screenPause })
+			foreach (string row in new[] { "Language", "Controls" })
+				((Button)s.GetType().GetField(row.ToLowerInvariant() + "Button").GetValue(s)).onClick.AddPersistentListener(s, "ExecuteButton" + row + "Right");
 		Inside(ui.screenProfile, "profileRT profileInputField", "cloudRT cloudButton", "facebookRT ExecuteButtonFacebook", "friendsRT ExecuteButtonFriends",
 			"achievementsRT ExecuteButtonAchievements", "leaderboardsRT ExecuteButtonLeaderboards", "emailRT ExecuteButtonEmail", "redeemCodeRT redeemCodeInputField");
 		ui.screenOptions.firstFocused = ui.screenOptions.toggleSound.gameObject;

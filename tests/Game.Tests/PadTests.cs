@@ -57,6 +57,17 @@ public class PadTests : Fixture
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 		Assert.Equal(1, Ui.screenCamera.rect.width);
 		Assert.True(Singleton<Controller>.Instance.IsEnabled);
+
+		Do("click Play");
+		Host.Run(2);
+		Do("click Pause");
+		Host.Run(1);
+		string show = Program.Run("show");
+		Assert.Contains("languageButton", show);
+		Assert.DoesNotContain("controls", show);
+		Assert.DoesNotContain("LanguageLeft", show);
+		Do("click languageButton");
+		Assert.Equal("Russian", I2.Loc.LocalizationManager.CurrentLanguage);
 	}
 
 	[Fact]
