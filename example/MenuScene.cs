@@ -36,8 +36,10 @@ public static class MenuScene
 	static void Inside(UiScreen s, params string[] cards)
 	{
 		foreach (string[] card in cards.Select(c => c.Split(' ')))
-			foreach (string child in card.Skip(1))
-				s.transform.Find(child).SetParent(s.GetType().GetField(card[0]).GetValue(s) is GameObject g ? g.transform : ((Component)s.GetType().GetField(card[0]).GetValue(s)).transform, false);
+		{
+			object holder = s.GetType().GetField(card[0]).GetValue(s);
+			foreach (string child in card.Skip(1)) s.transform.Find(child).SetParent(holder is GameObject g ? g.transform : ((Component)holder).transform, false);
+		}
 	}
 
 	static void On<T>(Action<T> prepare) where T : Component => Prepare[typeof(T)] = c => prepare((T)c);
@@ -373,9 +375,10 @@ public static class MenuScene
 		Inside(ui.screenPause, "questCard questProgressBar questProgress questProgressPercent questCountText questName questTimer questCompleted", "soundCard toggleSound soundText",
 			"musicCard toggleMusic musicText", "controlsCard controlsButton controlsLabel dpadGO swipeGO controlsArrow1 controlsArrow2",
 			"languageCard languageButton languageButtonText languageImage languageArrow1 languageArrow2");
-		foreach (UiScreen s in new UiScreen[] { ui.screenOptions, ui.screenPause })
-			foreach (string row in new[] { "Language", "Controls" })
-				((Button)s.GetType().GetField(row.ToLowerInvariant() + "Button").GetValue(s)).onClick.AddPersistentListener(s, "ExecuteButton" + row + "Right");
+		ui.screenOptions.languageButton.onClick.AddPersistentListener(ui.screenOptions, "ExecuteButtonLanguageRight");
+		ui.screenOptions.controlsButton.onClick.AddPersistentListener(ui.screenOptions, "ExecuteButtonControlsRight");
+		ui.screenPause.languageButton.onClick.AddPersistentListener(ui.screenPause, "ExecuteButtonLanguageRight");
+		ui.screenPause.controlsButton.onClick.AddPersistentListener(ui.screenPause, "ExecuteButtonControlsRight");
 		Inside(ui.screenProfile, "profileRT profileInputField", "cloudRT cloudButton", "facebookRT ExecuteButtonFacebook", "friendsRT ExecuteButtonFriends",
 			"achievementsRT ExecuteButtonAchievements", "leaderboardsRT ExecuteButtonLeaderboards", "emailRT ExecuteButtonEmail", "redeemCodeRT redeemCodeInputField");
 		ui.screenOptions.firstFocused = ui.screenOptions.toggleSound.gameObject;
