@@ -237,7 +237,7 @@ public static class SceneKit
 			switch (control)
 			{
 				case Button b: b.onClick.AddPersistentListener(m, n); break;
-				case Toggle tg when kind == typeof(Toggle): Trigger(Add<EventTrigger>(tg.gameObject), EventTriggerType.PointerClick, m, n); break;
+				case Toggle tg when kind == typeof(Toggle) && h.GetParameters().Length == 0: Trigger(Add<EventTrigger>(tg.gameObject), EventTriggerType.PointerClick, m, n); break;
 				case Toggle tg: tg.onValueChanged.AddPersistentListener(m, n); break;
 				case InputField f: f.onEndEdit.AddPersistentListener(m, n); break;
 				case Dropdown d: d.onValueChanged.AddPersistentListener(m, n); break;

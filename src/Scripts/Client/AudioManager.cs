@@ -184,7 +184,7 @@ public class AudioManager : Singleton<AudioManager>{
 	#region sounds
 
 	public void PlayOneShotSound(AudioSource aSource, SoundType type, float atTime = 0, float volume = 0) {
-		if ((int)type < sounds.Length && sounds[(int)type] != null) {
+		if ((int)type >= 0 && (int)type < sounds.Length && sounds[(int)type] != null) {
 			float aVol = 1;
 			if (volume == 0) {
 				aVol = sounds[(int)type].volume;
@@ -200,7 +200,7 @@ public class AudioManager : Singleton<AudioManager>{
 	}
 
 	public void PlayUiOneShotSound(SoundType type, float atTime = 0, float volume = 0) {
-		if ((int)type < sounds.Length && sounds[(int)type] != null) {
+		if ((int)type >= 0 && (int)type < sounds.Length && sounds[(int)type] != null) {
 			float aVol = 1;
 			if (volume == 0) {
 				aVol = sounds[(int)type].volume;
@@ -216,7 +216,7 @@ public class AudioManager : Singleton<AudioManager>{
 	}
 
 	public void PlayOneShotSound(SoundType type, float atTime = 0, float volume = 0) {
-		if ((int)type < sounds.Length && sounds[(int)type] != null) {
+		if ((int)type >= 0 && (int)type < sounds.Length && sounds[(int)type] != null) {
 			float aVol = 1;
 			if (volume == 0) {
 				aVol = sounds[(int)type].volume;
@@ -234,7 +234,7 @@ public class AudioManager : Singleton<AudioManager>{
 	public void PlaySound(SoundType type, bool loop = false, float atTime = 0, float volume = 0){
 		soundAudioSource.Stop ();
 
-		if ((int)type < sounds.Length && sounds[(int)type] != null) {
+		if ((int)type >= 0 && (int)type < sounds.Length && sounds[(int)type] != null) {
 			if (volume == 0) {
 				soundAudioSource.volume = sounds[(int)type].volume;
 			}else{
@@ -270,6 +270,7 @@ public class AudioManager : Singleton<AudioManager>{
 
 		if (!voiceoverAudioSource.isPlaying)
 		{
+			timeBetweenVoice = 0;
 			StartCoroutine(IE_PlayCharacterSound(type, waiting));
 		}else{
 			Debug.Log("uz hraju");
@@ -279,7 +280,7 @@ public class AudioManager : Singleton<AudioManager>{
 	IEnumerator IE_PlayCharacterSound(CharacterSoundType type, float waitingTime){
 		yield return new WaitForSeconds(waitingTime);
 		timeBetweenVoice = 0;
-		if ((int)type < characterSounds.Length && characterSounds[(int)type] != null) {
+		if ((int)type >= 0 && (int)type < characterSounds.Length && characterSounds[(int)type] != null) {
 			float aVol = 1;
 			aVol = characterSounds[(int)type].volume;
 

@@ -32,25 +32,25 @@ public class UiMoveDisabler : MonoBehaviour, IMoveHandler
         {
             if              (eventData.moveDir == MoveDirection.Up && DisableDirectionUp == true)
             {
-                lastNavigationMode = button.navigation.mode;
+                if(time <= 0) lastNavigationMode = button.navigation.mode;
                 Controller.ChangeNavigationMode(button, Navigation.Mode.None);
                 time = 0.1f;
             }
             else if         (eventData.moveDir == MoveDirection.Down && DisableDirectionDown == true)
             {
-                lastNavigationMode = button.navigation.mode;
+                if(time <= 0) lastNavigationMode = button.navigation.mode;
                 Controller.ChangeNavigationMode(button, Navigation.Mode.None);
                 time = 0.1f;
             }
             else if         (eventData.moveDir == MoveDirection.Left && DisableDirectionLeft == true)
             {
-                lastNavigationMode = button.navigation.mode;
+                if(time <= 0) lastNavigationMode = button.navigation.mode;
                 Controller.ChangeNavigationMode(button, Navigation.Mode.None);
                 time = 0.1f;
             }
             else if         (eventData.moveDir == MoveDirection.Right && DisableDirectionRight == true)
             {
-                lastNavigationMode = button.navigation.mode;
+                if(time <= 0) lastNavigationMode = button.navigation.mode;
                 Controller.ChangeNavigationMode(button, Navigation.Mode.None);
                 time = 0.1f;
             }

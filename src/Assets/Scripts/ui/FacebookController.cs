@@ -66,16 +66,25 @@ public class FacebookController : Singleton<FacebookController>
 	void OnFriends(IGraphResult result)
 	{
 		List<LeaderboardData.SL_FBFriend> friends = Singleton<LeaderboardData>.Instance.fbFriends;
-		friends.Clear();
-		foreach (Dictionary<string, object> friend in (List<object>)result.ResultDictionary["data"])
+		object data;
+		if (result.ResultDictionary == null || !result.ResultDictionary.TryGetValue("data", out data))
 		{
-			int index = friends.Count;
-			friends.Add(new LeaderboardData.SL_FBFriend { id = (string)friend["id"], name = (string)friend["name"] });
-			FB.API("/" + friends[index].id + "/picture?type=square&width=128&height=128", HttpMethod.GET, picture =>
+			return;
+		}
+		friends.Clear();
+		foreach (Dictionary<string, object> friend in (List<object>)data)
+		{
+			string id = (string)friend["id"];
+			friends.Add(new LeaderboardData.SL_FBFriend { id = id, name = (string)friend["name"] });
+			FB.API("/" + id + "/picture?type=square&width=128&height=128", HttpMethod.GET, picture =>
 			{
-				LeaderboardData.SL_FBFriend f = friends[index];
-				f.profilePicture = ToSprite(picture.Texture);
-				friends[index] = f;
+				int index = friends.FindIndex(f => f.id == id);
+				if (index >= 0)
+				{
+					LeaderboardData.SL_FBFriend f = friends[index];
+					f.profilePicture = ToSprite(picture.Texture);
+					friends[index] = f;
+				}
 			});
 		}
 
@@ -109,6 +118,10 @@ public class FacebookController : Singleton<FacebookController>
 
 	Sprite ToSprite(Texture2D texture)
 	{
+		if (texture == null)
+		{
+			return null;
+		}
 		return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 	}
 }

@@ -200,7 +200,7 @@ public class Controller : Singleton<Controller> {
 	// return the number of active gamepad
 	public static int Count {
 		get {
-			return Input.GetJoystickNames().Length;
+			return System.Array.FindAll(Input.GetJoystickNames(), name => !string.IsNullOrEmpty(name)).Length;
 		}
 	}
 }

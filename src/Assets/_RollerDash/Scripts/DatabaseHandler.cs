@@ -105,7 +105,11 @@ public class DatabaseHandler : Singleton<DatabaseHandler> {
 			} else if (receivedData["updateNameStatus"] == "notvalid") {
 				Debug.Log("CHANGE NOT VALID");
 				callback(NicknameStatus.NotValid);
+			} else {
+				callback(NicknameStatus.NotOK);
 			}
+		} else {
+			callback(NicknameStatus.NotOK);
 		}
 	}
 
