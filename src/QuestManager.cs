@@ -108,6 +108,7 @@ public class QuestManager : Singleton<QuestManager>
                         message += " " + I2.Loc.ScriptLocalization.Get("AND").ToLower();
                     }
                     message += " " + quests[i].QuestAttributes.rewardCoins.ToString() + " " + I2.Loc.ScriptLocalization.Get("COINS").ToLower();
+                    rewards++;
                 }
 
                 if (quests[i].QuestAttributes.rewardMoney > 0)

@@ -32,14 +32,14 @@ public class ExplosionSquare : MonoBehaviour
 					Singleton<GameMaster>.Instance.player.SetInjure(Bounce.Direction.DOWN, InjureType.explosion, false);
 				}
 
-				if(burntGroundObjest == null)
+				if(burntGroundObjest == null || burntGroundObjest.transform.parent != smallBomb.transform)
 				{
 					burntGroundObjest = smallBomb.transform.FindChild("BurntGround").gameObject;
 
 				}
 				burntGroundObjest.SetActive(showDecals);
 
-				if(lightObject == null)
+				if(lightObject == null || lightObject.transform.parent != smallBomb.transform)
 				{
 					lightObject = smallBomb.transform.FindChild("Light").gameObject;
 				}

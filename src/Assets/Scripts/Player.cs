@@ -191,9 +191,9 @@ public class Player : MonoBehaviour
         bool fall = false;
 
         if (Singleton<GameMaster>.Instance.health > 1) fall = true;
-        Analytics.Instance.logInjureEvent(type.ToString());
 
         if (GameStateManager.isPaused && !ignorePause) return;
+        Analytics.Instance.logInjureEvent(type.ToString());
 
         if(!immortal || type == InjureType.water )
         {

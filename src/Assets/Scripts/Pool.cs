@@ -75,6 +75,7 @@ public class Pool
             if (pool[i].Equals(go))
             {
                 usedObjects[i] = false;
+                releaseObjectForTime[i] = 0;
                 break;
             }
         }
@@ -97,6 +98,7 @@ public class Pool
         for (int i = 0; i < usedObjects.Count; i++)
         {
             usedObjects[i] = false;
+            releaseObjectForTime[i] = 0;
             pool[i].SetActive(false);
         }
     }

@@ -18,7 +18,7 @@ public class UiVoltageMeter : MonoBehaviour
         this.index = index;
         greenBar.GetComponent<Image>().fillAmount = sizePercent * 0.75F;
 
-        float from = Mathf.Abs(sizePercent * 180F - 180F);
+        float from = Mathf.Abs(sizePercent * 270F - 270F);
         float to = from * shiftPercent;
 
         greenBar.localRotation = Quaternion.Euler(0F, 0F, -to);

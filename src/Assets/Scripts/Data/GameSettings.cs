@@ -434,7 +434,7 @@ public class GameSettings : Singleton<GameSettings>
 
     public int GetActualTimeInSeconds ()
     {
-        return (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1).ToLocalTime()).TotalSeconds;
+        return (int)(System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds;
     }
     
     public bool BuyForPrice(Currency currency, int price)

@@ -422,7 +422,6 @@ public class GameMaster : Singleton<GameMaster> {
     public void AddMoney(int value = 1) {
         money += value;
         totalMoney += value;
-        QuestManager.Instance.IncreaseValue(Quest.Type.SaveOrBuyMoney, value);
     }
 
     public void AddDefusedBomb(int value = 1) {

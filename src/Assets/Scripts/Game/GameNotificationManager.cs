@@ -62,8 +62,8 @@ public class GameNotificationManager : Singleton<GameNotificationManager>
 							if (!needShow) {
 								UiManager.Instance.screenGame.uiGameNotification.Activate(type);
 								needShow = true;
+								Notified(type);
 							}
-							Notified(type);
 						}
 					}
 				}

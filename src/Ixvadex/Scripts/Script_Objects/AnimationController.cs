@@ -201,7 +201,7 @@ public class AnimationController : MonoBehaviour{
 		}
 
 		// !!!! DOWN
-		if (finalRot < 5 && finalRot >= 0) {
+		if ((finalRot < 5 && finalRot >= 0) || finalRot > 355) {
 			return Bounce.Direction.DOWN;
 		}
 		// !!!! RIGHT

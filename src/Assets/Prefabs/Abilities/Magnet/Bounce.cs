@@ -163,7 +163,7 @@ public class Bounce : MonoBehaviour
 	public void DebugChangeLevelTheme()
 	{
 		levelStyle++;
-		if(levelStyle == 5)
+		if(levelStyle == 4)
 		{
 			levelStyle = 0;
 		}
@@ -1011,6 +1011,8 @@ public class Bounce : MonoBehaviour
 			StartCoroutine(player.IE_StopBlinking());
 			transform.position = lastGroundPosition;
 			tweenPos.to = lastGroundPosition;
+			leftBorder.position = new Vector3(leftBorder.position.x, leftBorder.position.y, lastGroundPosition.z);
+			rightBorder.position = new Vector3(rightBorder.position.x, rightBorder.position.y, lastGroundPosition.z);
 		}
 	}
 	

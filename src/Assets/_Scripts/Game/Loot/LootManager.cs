@@ -36,7 +36,7 @@ public class LootManager : Singleton<LootManager>
 	// Update is called once per frame
 	void Update()
 	{
-		if (serverTime != 0 && diffTime.Milliseconds != 0)
+		if (serverTime != 0 && diffTime.Ticks != 0)
 		{
 			if (GameSettings.instance.data.nextFreeLootTime > 1)
 			{
@@ -66,7 +66,7 @@ public class LootManager : Singleton<LootManager>
 			return "FREE NOW";
 		}
 		else
-		if (serverTime != 0 && diffTime.Milliseconds != 0 && remaingTime.TotalSeconds > 0 && rankRewards.Count > 0)
+		if (serverTime != 0 && diffTime.Ticks != 0 && remaingTime.TotalSeconds > 0 && rankRewards.Count > 0)
 		{
 			return Functions.GetTimeFormat(remaingTime);
 		}
@@ -143,7 +143,7 @@ public class LootManager : Singleton<LootManager>
 		serverTime = serverDateTimeInt;
 		diffTime = Functions.ConvertFromUnixTimestamp(serverTime).Subtract(DateTime.Now);
 
-		if (save)
+		if (save && serverDateTimeInt != 0)
 		{
 			GameSettings.instance.data.nextFreeLootTime = serverDateTimeInt + 86400;
 		}
