@@ -595,7 +595,7 @@ public class UiScreenStore : UiScreen
 
                 grid.Reposition(gearRT, new Vector2(3000, 0));
                 grid.Reposition(moneyRT, new Vector2(1500, 0));
-                grid.Reposition(skinRT, new Vector2(4000, 0));
+                grid.Reposition(skinRT, new Vector2(4500, 0));
 
                 tween.ResetToEnd();
                 tween.PlayReverse();
@@ -854,16 +854,17 @@ public class UiScreenStore : UiScreen
                 card.transform.localScale = Vector3.one;
                 card.transform.localPosition = Vector3.zero;
                 skinRT.Add(card.GetComponent<RectTransform>());
+                var instIndex = skinRT.Count - 1;
 
-                skinRT[1].GetComponent<UiStoreCard>().Init();
-                skinRT[1].GetComponent<UiStoreCard>().InitSkinFull(purchaser.iapList[i].key, purchaser.iapList[i].visualSettings, purchaser.iapList[i].rewardFlash, purchaser.iapList[i].rewardEMP, purchaser.iapList[i].rewardCoins, purchaser.iapList[i].rewardMoney, purchaser.iapList[i].skinType);
+                skinRT[instIndex].GetComponent<UiStoreCard>().Init();
+                skinRT[instIndex].GetComponent<UiStoreCard>().InitSkinFull(purchaser.iapList[i].key, purchaser.iapList[i].visualSettings, purchaser.iapList[i].rewardFlash, purchaser.iapList[i].rewardEMP, purchaser.iapList[i].rewardCoins, purchaser.iapList[i].rewardMoney, purchaser.iapList[i].skinType);
                 if (shouldSwitchToScreen == ScreenType.skin)
                 {
-                    skinRT[1].GetComponent<UiStoreCard>().BaseInit();
-                    skinRT[1].GetComponent<UiStoreCard>().Show(0.1f);
+                    skinRT[instIndex].GetComponent<UiStoreCard>().BaseInit();
+                    skinRT[instIndex].GetComponent<UiStoreCard>().Show(0.1f);
                 }
-                skinRT[1].GetComponent<UiStoreCard>().onMoveFocusEvent = OnMoveFocusEvent;
-                purchaser.onChangeCountdownEvent += skinRT[1].GetComponent<UiStoreCard>().OnChangeCountdownEvent;
+                skinRT[instIndex].GetComponent<UiStoreCard>().onMoveFocusEvent = OnMoveFocusEvent;
+                purchaser.onChangeCountdownEvent += skinRT[instIndex].GetComponent<UiStoreCard>().OnChangeCountdownEvent;
             }
         }
 
@@ -958,7 +959,7 @@ public class UiScreenStore : UiScreen
             {
                 if (purchaser.iapList[i].rewardSkin && purchaser.iapList[i].key == purchaser.GetSkinFullKey())
                 {
-                    skinRT[1].GetComponent<UiStoreCard>().SetPrice(purchaser.iapList[i].price);
+                    skinRT[purchaser.GetSkinKey() == string.Empty ? 0 : 1].GetComponent<UiStoreCard>().SetPrice(purchaser.iapList[i].price);
                 }
             }
         }

@@ -39,7 +39,9 @@ public class UiScreenOptions : UiScreen
 
         if (emptyGameObject == null)
         {
-            emptyGameObject = Instantiate(new GameObject(), transform);
+            GameObject blank = new GameObject();
+            emptyGameObject = Instantiate(blank, transform);
+            Destroy(blank);
             emptyGameObject.AddComponent<RectTransform>();
             var card = emptyGameObject.AddComponent<UiCard>();
             card.tAlpha = emptyGameObject.AddComponent<TweenAlpha>();

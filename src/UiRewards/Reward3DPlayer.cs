@@ -17,6 +17,7 @@ public class Reward3DPlayer : MonoBehaviour
 
     public void Hide()
     {
+        StopAllCoroutines();
         if (coinGO != null)
         {
             coinGO.SetActive(false);

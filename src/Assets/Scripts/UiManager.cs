@@ -160,6 +160,7 @@ public class UiManager : Singleton<UiManager> {
 	}
 	
 	private void Start() {
+		if (!loadGameScene) return;
 		SceneManager.LoadScene ("Game", LoadSceneMode.Additive);
 		gameScene = SceneManager.GetSceneByName ("Game");
 	}

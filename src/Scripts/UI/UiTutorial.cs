@@ -161,8 +161,11 @@ public class UiTutorial : MonoBehaviour
                 break;
 			case TutorialManager.State.DefuseBomb :
 				{
-					tweenAlpha.PlayReverse();
-					yield return new WaitForSeconds(0.4f);
+					if (!instant)
+					{
+						tweenAlpha.PlayReverse();
+						yield return new WaitForSeconds(0.4f);
+					}
 					tutorialDefuseBomb.gameObject.SetActive(false);
 				}
 				break;
@@ -171,8 +174,11 @@ public class UiTutorial : MonoBehaviour
                     Singleton<UiManager>.Instance.screenPromotion.cardMixAnimator.transform.SetParent(Singleton<UiManager>.Instance.screenPromotion.transform);
                     Singleton<UiManager>.Instance.screenPromotion.cardMixAnimator.transform.SetSiblingIndex(1);
 
-                    tweenAlpha.PlayReverse();
-                    yield return new WaitForSeconds(0.4f);
+                    if (!instant)
+                    {
+                        tweenAlpha.PlayReverse();
+                        yield return new WaitForSeconds(0.4f);
+                    }
                     tutorialPromotion.SetActive(false);
                 }
                 break;
@@ -180,8 +186,11 @@ public class UiTutorial : MonoBehaviour
                 {
 					buttonCharacters.transform.SetParent(Singleton<UiManager>.Instance.screenMainMenu.transform);
 
-					tweenAlpha.PlayReverse();
-					yield return new WaitForSeconds(0.4f);
+					if (!instant)
+					{
+						tweenAlpha.PlayReverse();
+						yield return new WaitForSeconds(0.4f);
+					}
 					tutorialSwitchToCharacters.SetActive(false);
 				}
 				break;
@@ -189,8 +198,11 @@ public class UiTutorial : MonoBehaviour
 				{
 					characterCard.transform.SetParent(Singleton<UiManager>.Instance.screenCharacters.container.transform);
 
-					tweenAlpha.PlayReverse();
-					yield return new WaitForSeconds(0.4f);
+					if (!instant)
+					{
+						tweenAlpha.PlayReverse();
+						yield return new WaitForSeconds(0.4f);
+					}
 					tutorialBuyCharacter.SetActive(false);
 				}
 				break;

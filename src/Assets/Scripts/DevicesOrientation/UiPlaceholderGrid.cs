@@ -92,7 +92,7 @@ public class UiPlaceholderGrid : DeviceOrientation
                 {
                     itemsRT[i].anchorMax                = placeholder[i].anchorMax;
                     itemsRT[i].anchorMin                = placeholder[i].anchorMin;
-                    itemsRT[i].anchoredPosition         = placeholder[i].anchoredPosition;
+                    itemsRT[i].anchoredPosition         = placeholder[i].anchoredPosition + offset;
                 }
             }
         }

@@ -59,7 +59,9 @@ public class UiScreenThemeLetters : UiScreen {
             } else {
                 if (containerPosition < containers.Length) {
                     if (letters[i].ToString().Contains(" ")) {
-                        GameObject go = Instantiate(new GameObject(), containers[containerPosition]) as GameObject;
+                        GameObject blank = new GameObject();
+                        GameObject go = Instantiate(blank, containers[containerPosition]) as GameObject;
+                        Destroy(blank);
                         go.AddComponent<RectTransform>();
                         go.GetComponent<RectTransform>().sizeDelta = new Vector2(30f, 30f);
                         go.transform.localScale = Vector3.one;

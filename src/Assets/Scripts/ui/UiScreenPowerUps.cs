@@ -282,15 +282,15 @@ public class UiScreenPowerUps : UiScreen
             middle.Add(powerUpsRT[8]);
             if(powerUpsRT.Count >= 10)
             {
-                grid.Add(powerUpsRT[9]);
+                middle.Add(powerUpsRT[9]);
             }
             if(powerUpsRT.Count >= 11)
             {
-                grid.Add(powerUpsRT[10]);
+                middle.Add(powerUpsRT[10]);
             }
             if(powerUpsRT.Count >= 12)
             {
-                grid.Add(powerUpsRT[11]);
+                middle.Add(powerUpsRT[11]);
             }
 
             grid.Reposition(middle, new Vector2(3000, 0));
@@ -323,15 +323,15 @@ public class UiScreenPowerUps : UiScreen
             middle.Add(powerUpsRT[8]);
             if(powerUpsRT.Count >= 10)
             {
-                grid.Add(powerUpsRT[9]);
+                middle.Add(powerUpsRT[9]);
             }
             if(powerUpsRT.Count >= 11)
             {
-                grid.Add(powerUpsRT[10]);
+                middle.Add(powerUpsRT[10]);
             }
             if(powerUpsRT.Count >= 12)
             {
-                grid.Add(powerUpsRT[11]);
+                middle.Add(powerUpsRT[11]);
             }
 
             grid.Reposition(middle, new Vector2(3000, 0));

@@ -151,7 +151,7 @@ public class UiScreenLeaderboards : UiScreen {
 				if (records[i].characterID < heads.Length) {
 					uiLine.character.sprite = heads[records[i].characterID];
 				} else {
-					uiLine.character.sprite = heads[records[0].characterID];
+					uiLine.character.sprite = heads[0];
 				}
 			}
 			

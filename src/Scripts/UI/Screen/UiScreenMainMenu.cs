@@ -383,7 +383,6 @@ public class UiScreenMainMenu : UiScreen
 				if (state == CharacterPreferences.StateType.Unlocked)
 				{
 					Singleton<GameSettings>.Instance.data.characters [i].isNotified = true;
-					break;
 				}
 			}
         }

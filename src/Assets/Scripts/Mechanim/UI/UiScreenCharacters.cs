@@ -95,7 +95,7 @@ public class UiScreenCharacters : UiScreen
             charactersRT[i].GetComponent<UiCharacterItem>().Activate(i);
             cards.Add(charactersRT[i]);
 
-            if(charactersRT[i].GetComponent<UiCharacterItem>().State != CharacterPreferences.StateType.Bought && overNextCard)
+            if(charactersRT[i].GetComponent<UiCharacterItem>().State != CharacterPreferences.StateType.Bought && overNextCard && !cards.Contains(skinRT))
             {
                 cards.Add(skinRT);
             }
@@ -109,6 +109,10 @@ public class UiScreenCharacters : UiScreen
             }
 
             charactersRT[i].GetComponent<UiCharacterItem>().onMoveFocusEvent = OnMoveFocusHandler;
+        }
+        if (!cards.Contains(skinRT))
+        {
+            cards.Add(skinRT);
         }
 
         if (Singleton<GameSettings>.Instance.data.characterEquipped <= 3)

@@ -71,13 +71,14 @@ public class PopUpManager : Singleton<PopUpManager>
 
     private IEnumerator IE_ClosePopUp()
     {
-        if (popUpList.Count == 0)
+        bool fade = popUpList.Count == 0;
+        if (fade)
         {
             background.GetComponent<TweenAlpha>().PlayReverse();
         }
         yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(0.7F));
 
-        if (popUpList.Count == 0)
+        if (fade)
         {
             background.gameObject.SetActive(false);
         }

@@ -72,7 +72,7 @@ public class UiScreenPromotion : UiScreen
 
             for(int i = 0; i < 10; ++i)
             {
-                int indexOfRandom = Random.Range(0, randomList.Count - 1);
+                int indexOfRandom = Random.Range(0, randomList.Count);
                 int valueOfRandom = randomList[indexOfRandom];
 
                 randomList.RemoveAt(indexOfRandom);

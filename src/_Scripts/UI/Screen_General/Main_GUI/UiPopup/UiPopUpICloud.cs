@@ -77,6 +77,7 @@ public class UiPopUpICloud : UiPopUp
         containerLoadSave.SetActive(false);
         containerQuestion.SetActive(false);
         containerTransFinished.SetActive(true);
+        status.gameObject.SetActive(true);
 
         SelectFocusOnPopup();
     }
