@@ -1,8 +1,12 @@
-// Stand-in for the game's web host: a small HTTP/1.1 server on 127.0.0.1 that takes proxy-style requests for database_main.php and time_in_sec.php.
+// Stand-in for the game's web host: a small HTTP/1.1 server on 127.0.0.1 that takes a proxy's CONNECT and answers the https requests for database_main.php and time_in_sec.php in it, with a self-signed certificate kept in game-server-cert.pem (trusted through SSL_CERT_FILE).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -10,6 +14,9 @@ namespace GameServer
 {
 	public class Server
 	{
+		public static readonly string CertificateFile = Path.GetFullPath("game-server-cert.pem");
+		static readonly string KeyFile = Path.GetFullPath("game-server-key.pem");
+		static readonly X509Certificate2 certificate = LoadCertificate();
 		TcpListener listener;
 		readonly Database database = new Database(Database.LoadRedeemCodes());
 
@@ -39,7 +46,7 @@ namespace GameServer
 				{
 					return;
 				}
-				_ = Task.Run(() => Serve(client));
+				_ = Task.Factory.StartNew(() => Serve(client), TaskCreationOptions.LongRunning);
 			}
 		}
 
@@ -47,7 +54,15 @@ namespace GameServer
 		{
 			using (client)
 			{
-				NetworkStream stream = client.GetStream();
+				Stream stream = client.GetStream();
+				string[] connect = ReadLine(stream).Split(' ');
+				if (connect[0] != "CONNECT")
+					return;
+				while (ReadLine(stream).Length > 0) { }
+				stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
+				SslStream tls = new SslStream(stream);
+				tls.AuthenticateAsServer(certificate);
+				stream = tls;
 				string[] requestLine = ReadLine(stream).Split(' ');
 				if (requestLine.Length < 2)
 					return;
@@ -70,7 +85,7 @@ namespace GameServer
 					status = "404 Not Found";
 					reply = "not found";
 				}
-				Console.WriteLine("GameServer: " + requestLine[0] + " " + requestLine[1] + " " + Encoding.UTF8.GetString(body) + " -> " + reply);
+				Console.WriteLine("GameServer: " + requestLine[0] + " https://" + connect[1] + requestLine[1] + " " + Encoding.UTF8.GetString(body) + " -> " + reply);
 
 				byte[] bytes = Encoding.UTF8.GetBytes(reply);
 				stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n"));
@@ -78,7 +93,26 @@ namespace GameServer
 			}
 		}
 
-		static string ReadLine(NetworkStream stream)
+		static X509Certificate2 LoadCertificate()
+		{
+			if (!File.Exists(CertificateFile) || !File.Exists(KeyFile))
+				using (RSA key = RSA.Create(2048))
+				{
+					CertificateRequest request = new CertificateRequest("CN=game-server.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+					SubjectAlternativeNameBuilder names = new SubjectAlternativeNameBuilder();
+					names.AddDnsName("game-server.example");
+					names.AddDnsName("time.example");
+					request.CertificateExtensions.Add(names.Build());
+					using (X509Certificate2 created = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(10)))
+					{
+						File.WriteAllText(KeyFile, key.ExportPkcs8PrivateKeyPem());
+						File.WriteAllText(CertificateFile, created.ExportCertificatePem());
+					}
+				}
+			return X509Certificate2.CreateFromPemFile(CertificateFile, KeyFile);
+		}
+
+		static string ReadLine(Stream stream)
 		{
 			var line = new StringBuilder();
 			for (int b = stream.ReadByte(); b >= 0 && b != '\n'; b = stream.ReadByte())

@@ -13,12 +13,16 @@ public abstract class Fixture : IDisposable
 	protected static UiManager Ui => Singleton<UiManager>.Instance;
 	protected static SaveData Data => Singleton<GameSettings>.Instance.data;
 
+	[System.Runtime.InteropServices.DllImport("libc")]
+	static extern int setenv(string name, string value, int overwrite);
+
 	protected Fixture()
 	{
 		Host.Reset();
 		Directory.CreateDirectory(dataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Start(0));
+		setenv("SSL_CERT_FILE", GameServer.Server.CertificateFile, 1);
 		Scenes.Register();
 	}
 

@@ -16,7 +16,7 @@ public class ProfileTests : Fixture
 	static string Post(string form)
 	{
 		using (HttpClient http = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(Environment.GetEnvironmentVariable("http_proxy")) }))
-			return http.PostAsync("http://game-server.example/database_main.php", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
+			return http.PostAsync("https://game-server.example/database_main.php", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
 	}
 
 	static void OtherPlayer(int score, string name = "")

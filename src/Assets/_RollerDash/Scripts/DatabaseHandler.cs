@@ -24,7 +24,7 @@ public class DatabaseHandler : Singleton<DatabaseHandler> {
 
 	float previousleaderboardData = 61;
 
-	private string playerDataRequestAddr = "http://game-server.example/database_main.php";
+	private string playerDataRequestAddr = "https://game-server.example/database_main.php";
 
 
 

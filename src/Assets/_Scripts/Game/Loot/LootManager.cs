@@ -133,7 +133,7 @@ public class LootManager : Singleton<LootManager>
 
 	IEnumerator LoadServerTime(bool save)
 	{
-		WWW data = new WWW("http://time.example/time_in_sec.php");
+		WWW data = new WWW("https://time.example/time_in_sec.php");
 		yield return data;
 
 		string dataTime = data.text;
