@@ -99,6 +99,21 @@ public class PadTests : Fixture
 	}
 
 	[Fact]
+	public void AHeldMoveInADisabledDirectionGivesTheButtonItsNavigationBack()
+	{
+		Boot();
+		Do("pad on", "click Barracks");
+		Button coins = Ui.menuBar.coinsButton;
+		Navigation.Mode mode = coins.navigation.mode;
+		coins.GetComponent<UiMoveDisabler>().DisableDirectionUp = true;
+		Controller.SelectedGameObject = coins.gameObject;
+		EventSystem.current.Move(MoveDirection.Up);
+		EventSystem.current.Move(MoveDirection.Up);
+		Host.Run(0.2f);
+		Assert.Equal(mode, coins.navigation.mode);
+	}
+
+	[Fact]
 	public void PadMovesTurnThePagesOfStorePowerUpsAndCharacters()
 	{
 		Boot();
