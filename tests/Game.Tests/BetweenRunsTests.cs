@@ -176,12 +176,14 @@ public class BetweenRunsTests : MenuTest
 		Assert.Contains("currency=free", Show());
 		Host.Pause(true);
 		Assert.Contains(LocalNotification.scheduled, n => n.message == "Your free loot is ready! Come and collect it.");
+		foreach (PowerUp p in new[] { PowerUp.LongerStun, PowerUp.EasierMiniGames })
+			for (int level = 0; level < 4; level++) Singleton<PowerUpManager>.Instance.powerUps.Add(new PowerUpSettings { type = p });
 		Click("PowerUps", 2);
 		Assert.Equal(4, Regex.Matches(Show(), "title=").Count);
 		Click("ArrowRight");
 		Assert.Equal(4, Regex.Matches(Show(), "title=").Count);
 		Swipe("left");
-		Assert.Single(Regex.Matches(Show(), "title="));
+		Assert.Equal(3, Regex.Matches(Show(), "title=").Count);
 		Click("ArrowLeft");
 		Swipe("right");
 		Assert.Contains("valueText=1/3", Show());

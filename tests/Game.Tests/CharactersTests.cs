@@ -12,10 +12,13 @@ public class CharactersTests : MenuTest
 		Boot();
 		Click("Characters", 3);
 		Assert.Contains("state=Equipped | rankText=0 | state=EarlyAccess | Price=20 | currency=money | rankText=2 | state=Locked | rankText=4 | state=Locked | rankText=6", Show());
+		Assert.StartsWith("no active", Program.Run("click Button"));
 		Click("ArrowRight");
 		Assert.Contains("rankText=8 | state=Locked | rankText=10 | state=Locked | rankText=12 | state=Locked | rankText=14", Show());
+		Assert.StartsWith("no active", Program.Run("click Button"));
 		Swipe("left");
 		Assert.Contains("rankText=16 | state=Locked | rankText=18", Show());
+		Assert.Contains("\"BuyButton\", Button, ", Show());
 		Swipe("right");
 		Card(1).ExecuteBuyButton();
 		Host.Run(1);
@@ -25,9 +28,12 @@ public class CharactersTests : MenuTest
 		Click("Home");
 		Data.rank = 3;
 		Data.characters[1].bought = 1;
+		Data.characters[3].bought = 1;
 		Click("Characters", 3);
 		Assert.Contains("state=Equipped | rankText=0 | state=Equip | rankText=2 | Price=20 | currency=money | rankText=4", Show());
 		Assert.Equal(CharacterPreferences.StateType.Unlocked, Card(2).State);
+		Click("ArrowRight");
+		Assert.Contains("rankText=6 | state=EarlyAccess | Price=80 | currency=money | rankText=8 | state=Locked | rankText=10 | state=Locked | rankText=12", Show());
 	}
 
 	[Fact]

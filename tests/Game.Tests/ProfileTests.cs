@@ -19,10 +19,10 @@ public class ProfileTests : Fixture
 			return http.PostAsync("https://game-server.example/database_main.php", new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Content.ReadAsStringAsync().Result;
 	}
 
-	static void OtherPlayer(int score, string name = "")
+	static void OtherPlayer(int score, string name = "", int character = 0)
 	{
 		var p = DatabaseHandler.SplitDataFromRequest(Post("requestID=0"));
-		string signIn = "&pid=" + p["pid"] + "&secret=" + p["secret"];
+		string signIn = "&pid=" + p["pid"] + "&secret=" + p["secret"] + "&character=" + character;
 		Post("requestID=2&score=" + score + signIn);
 		if (name.Length > 0) Post("requestID=1&playerName=" + name + signIn);
 	}
@@ -117,7 +117,7 @@ public class ProfileTests : Fixture
 	[Fact]
 	public void LeaderboardTabsShowTheServerListsWithTheOwnLineMarked()
 	{
-		foreach (int score in new[] { 10, 7, 4, 1 }) OtherPlayer(score);
+		foreach (int score in new[] { 10, 7, 4, 1 }) OtherPlayer(score, character: 10);
 		Social.scores.Clear();
 		SignedIn();
 		FinishRun(2);
@@ -239,7 +239,9 @@ public class ProfileTests : Fixture
 		UiPopUpICloud cloud = UnityEngine.Object.FindObjectOfType<UiPopUpICloud>();
 		Assert.Equal("Last save: None", cloud.date.text);
 		Assert.False(cloud.loadButton.interactable);
-		Do("click Save", "click YES", "click Ok", "wait 1");
+		Do("click Save", "click YES");
+		Assert.Contains("status=Saved", Program.Run("show"));
+		Do("click Ok", "wait 1");
 		Data.coins = 999;
 		Do("click Cloud", "wait 1");
 		cloud = UnityEngine.Object.FindObjectOfType<UiPopUpICloud>();

@@ -62,6 +62,19 @@ public class TutorialTests : Fixture
 	}
 
 	[Fact]
+	public void ABombExplodingAsTheDefuseHintFadesBringsTheSlideHintBackAtOnce()
+	{
+		Boot(tutorial: true);
+		Do("press OnPressLeft", "wait 0.5", "release OnPressLeft", "wait 1", "press OnPressUp", "release OnPressUp", "press OnPressUp", "release OnPressUp");
+		Until(() => Ui.tutorial.timer > 0.75f);
+		Bombs()[0].Explode();
+		Until(() => State == TutorialManager.State.SlideHorizontal);
+		Assert.False(Showing(Ui.tutorial.tutorialDefuseBomb));
+		Host.Run(0.5f);
+		Assert.True(Showing(Ui.tutorial.animatorTouchSlide.gameObject) && Ui.tutorial.timer >= 0.5f);
+	}
+
+	[Fact]
 	public void ARestartResumesTheTutorialAsTheSaveSays()
 	{
 		Boot(tutorial: true);
