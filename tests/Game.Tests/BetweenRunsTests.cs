@@ -155,10 +155,16 @@ public class BetweenRunsTests : MenuTest
 		Assert.Equal(3, Regex.Matches(Show(), "currency=free").Count);
 		Assert.Contains("allPowerUpCardDescription=Unlocked 0/27", Show());
 		PowerUp first = Ui.screenStorage.subPowerUps[0].powerUpType;
+		string proxy = System.Environment.GetEnvironmentVariable("http_proxy");
+		System.Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1");
 		Click("BuyButton 1", 4);
 		Assert.Equal(1, Level(first));
 		Assert.Contains("Price=5 | currency=money", Show());
 		Assert.Contains("Unlocked 1/27", Show());
+		Assert.Equal(1, (long)Data.nextFreeLootTime);
+		System.Environment.SetEnvironmentVariable("http_proxy", proxy);
+		Restart();
+		Click("Barracks", 2);
 		Until(() => Loot.GetRemainingTime().Length > 0);
 		Assert.False(Loot.IsFreeLoot());
 		Host.Pause(true);

@@ -78,12 +78,20 @@ public class MiniGameTests : Fixture
 
 		Singleton<MGCodeLockPreferences>.Instance.settings.RemoveRange(1, 3);
 		BaseBomb other = Singleton<BombManager>.Instance.bombList.First(b => b is Bomb);
+		Singleton<QuestManager>.Instance.quests.First(q => q.GetType() == Quest.Type.SaveOrBuyMoney).IsActive = true;
 		StepOnBonusBomb(MiniGameType.CodeLock);
 		float timer = other.timer;
 		foreach (char c in Screen.miniGameCodeLock.code) Program.Run("click " + c);
 		Assert.Equal(40, Master.coins);
 		Assert.Equal(1, Master.money);
 		Assert.Equal(timer + 10, other.timer, 2);
+		Program.Run("click Collect");
+		Host.Run(1);
+		int money = Data.money;
+		Master.EndGame();
+		Host.Run(3);
+		Assert.Equal(money + 1, (int)Data.money);
+		Assert.Equal(1, Data.stats.saveOrBuyMoney);
 	}
 
 	[Fact]
@@ -184,10 +192,12 @@ public class MiniGameTests : Fixture
 	[Fact]
 	public void HoldingEachMeterInItsGreenZoneStabilisesTheVoltageAndLettingGoRunsOutTheTime()
 	{
-		StepOnBonusBomb(MiniGameType.VoltageStabilization);
+		StepOnBonusBomb(MiniGameType.VoltageStabilization, 1.5f);
 		UiMiniGameVoltageStabilization game = Screen.miniGameVoltageStabilization;
 		Func<Transform, float> dial = t => (360 - t.localEulerAngles.z) % 360;
 		UiVoltageMeter[] meters = game.container.GetComponentsInChildren<UiVoltageMeter>();
+		while (!game.isActive) Host.Step();
+		Assert.All(meters, m => Assert.Equal(dial(m.greenBar), dial(m.pointer), 5f));
 		bool[] held = new bool[meters.Length];
 		for (int frame = 0; game.isActive && frame < 900; frame++)
 		{

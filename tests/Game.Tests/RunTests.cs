@@ -207,13 +207,19 @@ public class RunTests : Fixture
 		Assert.True(sniper.isStunned);
 		Host.Run(6);
 		Assert.Equal(2, Gm.health);
+		ExplosionManager strikes = Singleton<ExplosionManager>.Instance;
+		strikes.showDecals = strikes.showLight = false;
 		Grenadier grenadier = Put<Grenadier>(Pools.grenadierPool, 2.5f, 2);
 		grenadier.Init(0);
 		Host.Run(1);
 		Assert.Contains(Object.FindObjectsOfType<ExplosionSquare>(), x => x.transform.position == new Vector3(0.5f, 0.03f, 0));
+		Gm.player.animationController.playerObject.transform.localRotation = Quaternion.Euler(0, -0.1f, 0);
 		Host.Run(1);
 		Assert.Equal(1, Gm.health);
+		Assert.True(Gm.player.animationController.pyrotechnist.GetCurrentAnimatorStateInfo(0).IsName("HitBack"));
 		Assert.Equal("explosion", Firebase.Analytics.FirebaseAnalytics.events.Last(e => e.Key == "injure").Value[0].value);
+		Host.Run(4.5f);
+		Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "BurntGround" || t.name == "Light");
 	}
 
 	[Fact]
@@ -222,6 +228,12 @@ public class RunTests : Fixture
 		StartRun();
 		TaserUnit taser = Put<TaserUnit>(Pools.taserUnitPool, 0.5f, 2);
 		taser.transform.rotation = Quaternion.Euler(0, 180, 0);
+		Singleton<GroundGeneration>.Instance.levelLines.First(l => l.level == Gm.level).generatedTaser.Add(taser.gameObject);
+		Gm.PauseGame();
+		Host.Run(1);
+		Gm.UnpauseGame();
+		Host.Run(2.2f);
+		Assert.False(Gm.player.frozen);
 		Host.Run(2.5f);
 		Assert.True(Gm.player.frozen);
 		Step("up");
