@@ -959,7 +959,7 @@ public class UiScreenStore : UiScreen
             {
                 if (purchaser.iapList[i].rewardSkin && purchaser.iapList[i].key == purchaser.GetSkinFullKey())
                 {
-                    skinRT[purchaser.GetSkinKey() == string.Empty ? 0 : 1].GetComponent<UiStoreCard>().SetPrice(purchaser.iapList[i].price);
+                    skinRT.Find(rt => rt.GetComponent<UiStoreCard>().type == Purchaser.Type.SkinFull).GetComponent<UiStoreCard>().SetPrice(purchaser.iapList[i].price);
                 }
             }
         }
