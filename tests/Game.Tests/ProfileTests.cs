@@ -198,7 +198,7 @@ public class ProfileTests : Fixture
 			UiScreenLeaderboards board = Ui.screenLeaderboards;
 			Assert.True(board.facebookButton.activeSelf);
 			Do("click FacebookLogin");
-			Until(() => board.GetComponentsInChildren<UiLeaderboardLine>().Length == 2);
+			Until(() => board.GetComponentsInChildren<UiLeaderboardLine>().Length == 2 && !board.facebookButton.activeSelf);
 			Assert.Equal(new[] { "1.Hunter1 3", "2.Hunter2 0" }, board.GetComponentsInChildren<UiLeaderboardLine>().Select(l => l.rank.text + l.name.text + " " + l.highscore.text));
 			Assert.False(board.facebookButton.activeSelf);
 		}
