@@ -160,8 +160,6 @@ public class DatabaseHandler : Singleton<DatabaseHandler> {
 		WWWForm requestData = new WWWForm();
 		AddRequiredData(ref requestData, 3);
 
-		GameSettings gs = Singleton<GameSettings>.Instance;
-
 		
 		string friends = string.Empty;
 		foreach (var f in Singleton<LeaderboardData>.Instance.fbFriends) {
