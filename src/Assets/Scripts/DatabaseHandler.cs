@@ -22,18 +22,18 @@ public class DatabaseHandler : Singleton<DatabaseHandler> {
 		NotValid
 	}
 
-	float previousleaderboardData = 61;
+	float timeSinceLeaderboardRequest = 61;
 
 	private string playerDataRequestAddr = "https://game-server.example/database_main.php";
 
 
 
 	private void Awake() {
-		previousleaderboardData = 61;
+		timeSinceLeaderboardRequest = 61;
 	}
 
 	private void Update() {
-		previousleaderboardData += Time.deltaTime;
+		timeSinceLeaderboardRequest += Time.deltaTime;
 	}
 
 	// Request Starting Data
@@ -148,13 +148,13 @@ public class DatabaseHandler : Singleton<DatabaseHandler> {
 
 	// Leaderboard Request
 	public IEnumerator IE_RequestLeaderboard() {
-		if (previousleaderboardData < 60 && Singleton<LeaderboardData>.Instance.leaderboard.Count > 0) {
+		if (timeSinceLeaderboardRequest < 60 && Singleton<LeaderboardData>.Instance.leaderboard.Count > 0) {
 			Debug.Log("stop-leaderboard");
 			yield break;
 		}
 		
 		Debug.Log("go-leaderboard");
-		previousleaderboardData = 0;
+		timeSinceLeaderboardRequest = 0;
 
 		// Build up request
 		WWWForm requestData = new WWWForm();
