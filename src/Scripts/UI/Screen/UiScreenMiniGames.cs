@@ -198,31 +198,31 @@ public class UiScreenMiniGames : UiScreen
 
 	public void ExecuteButtonCollect()
 	{
-		bool str = false;
-		bool mon = false;
-		bool tim = false;
+		bool coins = false;
+		bool money = false;
+		bool time = false;
 		MiniGame.Reward[] rewards = GetMiniGameReward ();
-		float itenTake = 0.5f;
+		float defuseDelay = 0.5f;
 		for (int i = 0; i < rewards.Length; i++)
 		{
 			if (rewards [i].type == MiniGame.RewardType.Coins)
 			{
-				str = true;
-				itenTake += 0.5f;
+				coins = true;
+				defuseDelay += 0.5f;
 			}
 			else if (rewards [i].type == MiniGame.RewardType.Money)
 			{
-				mon = true;
-				itenTake += 0.5f;
+				money = true;
+				defuseDelay += 0.5f;
 			}
 			else if (rewards [i].type == MiniGame.RewardType.Time)
 			{
-				tim = true;
-				itenTake += 0.5f;
+				time = true;
+				defuseDelay += 0.5f;
 			}
 		}
-		Singleton<MiniGameManager>.Instance.currentBomb.Defuse (itenTake);
-		Singleton<MiniGameManager>.Instance.currentBomb.GetComponent<BombBonus> ().ShowReward (str, mon, tim);
+		Singleton<MiniGameManager>.Instance.currentBomb.Defuse (defuseDelay);
+		Singleton<MiniGameManager>.Instance.currentBomb.GetComponent<BombBonus> ().ShowReward (coins, money, time);
 		Singleton<GameMaster>.Instance.DeactiveMiniGame (true);
 
         Singleton<AudioManager>.Instance.PlayOneShotSound(AudioManager.SoundType.Claim, 0, 0);
