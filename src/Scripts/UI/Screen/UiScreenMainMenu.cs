@@ -140,7 +140,7 @@ public class UiScreenMainMenu : UiScreen
 		Singleton<QuestManager>.Instance.CheckAll();
 		int questCount = Mathf.Clamp(Singleton<QuestManager>.Instance.GetCountUnlockedQuest(), 0, 5);
 		List<Quest> quests = Singleton<QuestManager>.Instance.GetAllQuests();
-		bool allQuestsComplted = true;
+		bool allQuestsCompleted = true;
 		waitingForQuest = null;
 		questProgressBar.SetActive (true);
 		canShowQuestNotification = false;
@@ -149,12 +149,12 @@ public class UiScreenMainMenu : UiScreen
 		{
 			if (quests [i].IsActive)
 			{
-				allQuestsComplted = false;
+				allQuestsCompleted = false;
 				questName.text = quests [i].QuestAttributes.titleLocalized;
 				break;
 			}
 		}
-		if (allQuestsComplted) 
+		if (allQuestsCompleted) 
 		{
 			for (int i = 0; i < quests.Count; i++) 
 			{
