@@ -52,7 +52,7 @@ public class UiScreenLeaderboards : UiScreen {
 		}
 	}
 	
-	private void ScrollToYouScore() {
+	private void ScrollToYourScore() {
 		StopCoroutine("IE_ScrollToYourScore");
 		if (myLineTransform != null) {
 			StartCoroutine("IE_ScrollToYourScore");
@@ -180,7 +180,7 @@ public class UiScreenLeaderboards : UiScreen {
 			uiLine.gameObject.SetActive(i < records.Count);
 		}
 		separator.SetActive(records.Count < 3);
-		ScrollToYouScore();
+		ScrollToYourScore();
 	}
 	
 	public void Clear() {
