@@ -52,11 +52,11 @@ public class UiScreenStore : UiScreen
 
     public bool isLoaded { get; private set; }
     public bool isButtonInteractable { get; private set; }
-    bool isCardsInstatiated;
+    bool isCardsInstantiated;
 
     protected override void ScreenActivation()
     {
-        isCardsInstatiated = false;
+        isCardsInstantiated = false;
         coinsRT = new List<RectTransform>();
         moneyRT = new List<RectTransform>();
         gearRT = new List<RectTransform>();
@@ -226,7 +226,7 @@ public class UiScreenStore : UiScreen
     [ContextMenu("Refresh")]
     public void Refresh()
     {
-        if(isCardsInstatiated)
+        if(isCardsInstantiated)
             LoadInAppSettings();
     }
 
@@ -883,7 +883,7 @@ public class UiScreenStore : UiScreen
             skinRT[skinRT.Count - 1].GetComponent<UiStoreCard>().onMoveFocusEvent = OnMoveFocusEvent;
         }
 
-        isCardsInstatiated = true;
+        isCardsInstantiated = true;
 
         Purchaser.Instance.onChangeSkinsEvent += OnChangeSkinsEvent;
 
