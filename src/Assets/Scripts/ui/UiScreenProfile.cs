@@ -30,7 +30,7 @@ public class UiScreenProfile : UiScreen
 	public RectTransform redeemCodeRT;
 
     bool canSend = true;
-    bool canSend2 = true;
+    bool canSendRedeemCode = true;
 
 
 	protected override void ScreenActivation()
@@ -246,12 +246,12 @@ public class UiScreenProfile : UiScreen
 
     public void OnRedeemInputEndEdit()
     {
-        if(canSend2 && redeemCodeInputField.text.Length > 0)
+        if(canSendRedeemCode && redeemCodeInputField.text.Length > 0)
         {
-            canSend2 = false;
+            canSendRedeemCode = false;
             StartCoroutine(DatabaseHandler.Instance.IE_RedeemCode(redeemCodeInputField.text, (DatabaseHandler.RedeemStatus status) => 
             {
-                canSend2 = true;
+                canSendRedeemCode = true;
 
                 switch (status) 
                 {
