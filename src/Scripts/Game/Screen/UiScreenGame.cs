@@ -64,7 +64,7 @@ public class UiScreenGame : UiScreen
 			Vector3 viewport = ToViewport(friendPosition);
 			friendArrow.gameObject.SetActive(viewport.x < 0 || viewport.x > 1 || viewport.y < 0 || viewport.y > 1);
 			Anchor(friendArrow, new Vector3(Mathf.Clamp(viewport.x, 0.1f, 0.9f), Mathf.Clamp(viewport.y, 0.1f, 0.9f), 0));
-			friendArrowPointer.localRotation = Quaternion.Euler(0, 0, Mathf.Atan2(viewport.y - 0.5f, viewport.x - 0.5f) * 57.29578f);
+			friendArrowPointer.localRotation = Quaternion.Euler(0, 0, Mathf.Atan2(viewport.y - 0.5f, viewport.x - 0.5f) * Mathf.Rad2Deg);
 		}
 	}
 
