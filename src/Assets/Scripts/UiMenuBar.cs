@@ -53,11 +53,11 @@ public class UiMenuBar : MonoBehaviour {
 	}
 	
 	private IEnumerator IE_UpdateCoins(bool withSound) {
-		int absCoins = Mathf.Abs((int)coins-(int)Singleton<GameSettings>.Instance.data.coins);
+		int absCoins = Mathf.Abs(coins-(int)Singleton<GameSettings>.Instance.data.coins);
 		
-		float animatedCoins = (float) coins;
+		float animatedCoins = coins;
 		
-		float delta = 0.06666667f * ((float) absCoins); // 2/30
+		float delta = 0.06666667f * absCoins; // 2/30
 		
 		bool isAnimationFinished = false;
 		
@@ -144,11 +144,11 @@ public class UiMenuBar : MonoBehaviour {
 	}
 	
 	private IEnumerator IE_UpdateMoney(bool withSound) {
-		int absMoney = Mathf.Abs((int)money-(int)Singleton<GameSettings>.Instance.data.money);
+		int absMoney = Mathf.Abs(money-(int)Singleton<GameSettings>.Instance.data.money);
 		
-		float animatedMoney = (float) money;
+		float animatedMoney = money;
 		
-		float delta = 0.06666667f * ((float) absMoney); // 2/30
+		float delta = 0.06666667f * absMoney; // 2/30
 		
 		bool isAnimationFinished = false;
 		
