@@ -42,7 +42,7 @@ public class UiScreenCharacters : UiScreen
             charactersRT = new List<RectTransform>();
             for (int i = 0; i < 10; i++)
             {
-                GameObject character = Instantiate(characterPrefab, container) as GameObject;
+                GameObject character = Instantiate(characterPrefab, container);
                 character.transform.localScale = Vector3.one;
                 character.transform.localPosition = Vector3.one;
                 charactersRT.Add(character.GetComponent<RectTransform>());
@@ -54,7 +54,7 @@ public class UiScreenCharacters : UiScreen
         }
         if (skinRT == null)
         {
-            GameObject skin = Instantiate(skinPrefab, container) as GameObject;
+            GameObject skin = Instantiate(skinPrefab, container);
             skin.transform.localScale = Vector3.one;
             skin.transform.localPosition = Vector3.one;
             skinRT = skin.GetComponent<RectTransform>();
