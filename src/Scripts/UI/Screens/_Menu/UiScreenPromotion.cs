@@ -127,7 +127,7 @@ public class UiScreenPromotion : UiScreen
 
             for (int i = 0; i < subPowerUps.Length; i++)
             {
-                subPowerUps[i].Show((float)i * 0.1f);
+                subPowerUps[i].Show(i * 0.1f);
             }
 
 			bool oneFree = false;
