@@ -44,7 +44,7 @@ public class ExplosionManager : Singleton<ExplosionManager>
 		explosions.Add(Cell(position));
 	}
 
-	public void UnRegisterExplostion(Vector3 position)
+	public void UnRegisterExplosion(Vector3 position)
 	{
 		explosions.Remove(Cell(position));
 	}

@@ -49,7 +49,7 @@ public class ExplosionSquare : MonoBehaviour
 
                 Singleton<ObjectPoolManager>.Instance.explosionSquarePool.Release(gameObject);
 
-				Singleton<ExplosionManager>.Instance.UnRegisterExplostion(transform.position);
+				Singleton<ExplosionManager>.Instance.UnRegisterExplosion(transform.position);
 			}
         }
 	}
