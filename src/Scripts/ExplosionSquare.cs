@@ -11,7 +11,7 @@ public class ExplosionSquare : MonoBehaviour
 
 	private bool showDecals;
 	private bool showLight;
-	private GameObject burntGroundObjest;
+	private GameObject burntGroundObject;
 	private GameObject lightObject;
 
 	void Update()
@@ -32,12 +32,12 @@ public class ExplosionSquare : MonoBehaviour
 					Singleton<GameMaster>.Instance.player.SetInjure(Bounce.Direction.DOWN, InjureType.explosion, false);
 				}
 
-				if(burntGroundObjest == null || burntGroundObjest.transform.parent != smallBomb.transform)
+				if(burntGroundObject == null || burntGroundObject.transform.parent != smallBomb.transform)
 				{
-					burntGroundObjest = smallBomb.transform.FindChild("BurntGround").gameObject;
+					burntGroundObject = smallBomb.transform.FindChild("BurntGround").gameObject;
 
 				}
-				burntGroundObjest.SetActive(showDecals);
+				burntGroundObject.SetActive(showDecals);
 
 				if(lightObject == null || lightObject.transform.parent != smallBomb.transform)
 				{
