@@ -31,10 +31,10 @@ public class CollectableTime : Collectable
 
     public void SuspendBomb(float value)
     {
-        BombManager bm = Singleton<BombManager>.Instance;
-        foreach (BaseBomb bb in bm.bombList)
+        BombManager bombManager = Singleton<BombManager>.Instance;
+        foreach (BaseBomb bomb in bombManager.bombList)
         {
-           bb.Suspend(value);
+           bomb.Suspend(value);
         }
 
         Singleton<BombManager>.Instance.CheckTimerAlert();
