@@ -7,12 +7,12 @@ using I2.Loc;
 public class LootManager : Singleton<LootManager>
 {
 	long serverTime;
-	TimeSpan remaingTime;
+	TimeSpan remainingTime;
 	TimeSpan diffTime;
 
 	float printTime = 1.0f;
 
-	TimeSpan remaingTimeMixReward;
+	TimeSpan remainingTimeMixReward;
 
 	public LootManager()
 	{
@@ -40,12 +40,12 @@ public class LootManager : Singleton<LootManager>
 		{
 			if (GameSettings.instance.data.nextFreeLootTime > 1)
 			{
-				remaingTime = Functions.ConvertFromUnixTimestamp(GameSettings.instance.data.nextFreeLootTime).Subtract(DateTime.Now + diffTime);
+				remainingTime = Functions.ConvertFromUnixTimestamp(GameSettings.instance.data.nextFreeLootTime).Subtract(DateTime.Now + diffTime);
 			}
 		}
 
-		remaingTimeMixReward = GameSettings.instance.data.nextLootRewardMixTime - DateTime.UtcNow;
-		if (remaingTimeMixReward.TotalSeconds <= 0)
+		remainingTimeMixReward = GameSettings.instance.data.nextLootRewardMixTime - DateTime.UtcNow;
+		if (remainingTimeMixReward.TotalSeconds <= 0)
 		{
 			print("LOOT MANAGER - Mixing rewards");
 			RemixAllRewards();
@@ -66,9 +66,9 @@ public class LootManager : Singleton<LootManager>
 			return "FREE NOW";
 		}
 		else
-		if (serverTime != 0 && diffTime.Ticks != 0 && remaingTime.TotalSeconds > 0 && rankRewards.Count > 0)
+		if (serverTime != 0 && diffTime.Ticks != 0 && remainingTime.TotalSeconds > 0 && rankRewards.Count > 0)
 		{
-			return Functions.GetTimeFormat(remaingTime);
+			return Functions.GetTimeFormat(remainingTime);
 		}
 
 		return string.Empty;
@@ -84,9 +84,9 @@ public class LootManager : Singleton<LootManager>
 		{
 			long freeLootTimeUNIX = GameSettings.instance.data.nextFreeLootTime;
 
-			if (freeLootTimeUNIX > 1 && serverTime != 0 && remaingTime.TotalMinutes > 0 && rankRewards.Count > 0)
+			if (freeLootTimeUNIX > 1 && serverTime != 0 && remainingTime.TotalMinutes > 0 && rankRewards.Count > 0)
 			{
-				Notifications.ScheduleLocalNotificationAndroid(Notifications.NotificationUID(), (long)remaingTime.TotalMinutes, "BOMB HUNTERS", ScriptLocalization.Get("NOTIF_FREELOOT2"), new Color32(1, 1, 1, 1), true, true, true, string.Empty);
+				Notifications.ScheduleLocalNotificationAndroid(Notifications.NotificationUID(), (long)remainingTime.TotalMinutes, "BOMB HUNTERS", ScriptLocalization.Get("NOTIF_FREELOOT2"), new Color32(1, 1, 1, 1), true, true, true, string.Empty);
 			}
 		}
 	}
@@ -102,7 +102,7 @@ public class LootManager : Singleton<LootManager>
 			return true;
 		}
 		else
-		if (freeLootTimeUNIX > 1 && serverTime != 0 && remaingTime.TotalSeconds < 0 && rankRewards.Count > 0)
+		if (freeLootTimeUNIX > 1 && serverTime != 0 && remainingTime.TotalSeconds < 0 && rankRewards.Count > 0)
 		{
 			return true;
 		}
