@@ -957,9 +957,9 @@ public class Bounce : MonoBehaviour
 	
 	private void CantMove(Direction moveDirection)
 	{
-		Animator pyroschnist = characterAnimation.pyrotechnist;
+		Animator pyrotechnist = characterAnimation.pyrotechnist;
 		
-		if(!pyroschnist.GetCurrentAnimatorStateInfo(0).IsName("SmallJump") && !pyroschnist.GetNextAnimatorStateInfo(0).IsName("SmallJump") && !pyroschnist.GetCurrentAnimatorStateInfo(0).IsName("LeftLeg") && !pyroschnist.GetCurrentAnimatorStateInfo(0).IsName("RightLeg"))
+		if(!pyrotechnist.GetCurrentAnimatorStateInfo(0).IsName("SmallJump") && !pyrotechnist.GetNextAnimatorStateInfo(0).IsName("SmallJump") && !pyrotechnist.GetCurrentAnimatorStateInfo(0).IsName("LeftLeg") && !pyrotechnist.GetCurrentAnimatorStateInfo(0).IsName("RightLeg"))
 		{
 			characterAnimation.Rotate(moveDirection);
 			characterAnimation.SmallJump();
@@ -969,11 +969,11 @@ public class Bounce : MonoBehaviour
 	
 	private void CheckDisableNextMove()
 	{
-		Animator pyroschnist = characterAnimation.pyrotechnist;
+		Animator pyrotechnist = characterAnimation.pyrotechnist;
 		
 		if(onBridge == false)
 		{
-			if(pyroschnist.GetCurrentAnimatorStateInfo(0).IsName("CatchingHead") || pyroschnist.GetNextAnimatorStateInfo(0).IsName("CatchingHead"))
+			if(pyrotechnist.GetCurrentAnimatorStateInfo(0).IsName("CatchingHead") || pyrotechnist.GetNextAnimatorStateInfo(0).IsName("CatchingHead"))
 			{
 				player.canMove = false;
 			}
