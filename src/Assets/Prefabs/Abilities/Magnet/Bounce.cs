@@ -408,7 +408,7 @@ public class Bounce : MonoBehaviour
 
 	private void PlaySoundJump()
 	{
-		int sound = UnityEngine.Random.Range(12, 18);
+		int sound = UnityEngine.Random.Range((int)AudioManager.SoundType.Jump01, (int)AudioManager.SoundType.Jump06 + 1);
 		Singleton<AudioManager>.Instance.PlayOneShotSound((AudioManager.SoundType)sound);
 	}
 
