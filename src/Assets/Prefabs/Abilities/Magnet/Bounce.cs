@@ -388,11 +388,11 @@ public class Bounce : MonoBehaviour
     {
         if (p_vector2.x < 0f)
         {
-            return 360 - (Mathf.Atan2(p_vector2.x, p_vector2.y) * 57.29578f * -1);
+            return 360 - (Mathf.Atan2(p_vector2.x, p_vector2.y) * Mathf.Rad2Deg * -1);
         }
         else
         {
-            return Mathf.Atan2(p_vector2.x, p_vector2.y) * 57.29578f;
+            return Mathf.Atan2(p_vector2.x, p_vector2.y) * Mathf.Rad2Deg;
         }
     }
 
