@@ -151,14 +151,14 @@ public class GroundGeneration : Singleton<GroundGeneration> {
             Line line = levelLines[i];
 
             if (line.currentTransform != null) {
-                float tempOldUpperTemp = line.currentTransform.position.z;
-                float tempUpperPos = tempOldUpperTemp + line.height;
+                float tempLowerPos = line.currentTransform.position.z;
+                float tempUpperPos = tempLowerPos + line.height;
 
                 float renderDistanceFar = cameraTransform.position.z - 10.0f + 28.0f;
                 float renderDistanceNear = cameraTransform.position.z + 14.0f + 32.0f;
 
                 if ((tempUpperPos <= renderDistanceNear && tempUpperPos >= renderDistanceFar) ||
-                    (tempOldUpperTemp <= renderDistanceNear && tempOldUpperTemp >= renderDistanceFar)) {
+                    (tempLowerPos <= renderDistanceNear && tempLowerPos >= renderDistanceFar)) {
                     line.isVisible = true;
                 } else {
                     line.isVisible = false;
