@@ -254,7 +254,7 @@ public class GroundGeneration : Singleton<GroundGeneration> {
                 }
             }
 
-            int hackPlatform = 0;
+            int coinPlatform = 0;
             int bombPlatform = 0;
             int minigamePlatform = 0;
             int timePlatform = 0;
@@ -263,7 +263,7 @@ public class GroundGeneration : Singleton<GroundGeneration> {
 
             bombPlatform = CalculateInteractables(l_h, levels[currentLevelMaxCount].bombs, currentBombs);
             minigamePlatform = CalculateInteractables(l_h, minigame, currentMinigames);
-            hackPlatform = CalculateInteractables(l_h, levels[currentLevelMaxCount].coins, currentCoins);
+            coinPlatform = CalculateInteractables(l_h, levels[currentLevelMaxCount].coins, currentCoins);
             timePlatform = CalculateInteractables(l_h, levels[currentLevelMaxCount].times, currentTimes);
             magnetPlatform = CalculateInteractables(l_h, levels[currentLevelMaxCount].magnets, currentMagnets);
             sniperPlatform = CalculateInteractables(l_h, levels[currentLevelMaxCount].snipers, currentSnipers);
@@ -283,12 +283,12 @@ public class GroundGeneration : Singleton<GroundGeneration> {
                 if (l_h == 0 && currentLevel >= 1) {
                     GenerateLine(Random.Range(0, SpaceLines.Count), SpaceLines, true, currentLevel);
                 }
-                GenerateLine(generateLine, lines, true, currentLevel, hackPlatform, bombPlatform, timePlatform, magnetPlatform, sniperPlatform, minigamePlatform);
+                GenerateLine(generateLine, lines, true, currentLevel, coinPlatform, bombPlatform, timePlatform, magnetPlatform, sniperPlatform, minigamePlatform);
             } else {
                 if (l_h == 0 && currentLevel >= 1) {
                     GenerateLine(Random.Range(0, SpaceLines.Count), SpaceLines, false, currentLevel);
                 }
-                GenerateLine(generateLine, lines, false, currentLevel, hackPlatform, bombPlatform, timePlatform, magnetPlatform, sniperPlatform, minigamePlatform);
+                GenerateLine(generateLine, lines, false, currentLevel, coinPlatform, bombPlatform, timePlatform, magnetPlatform, sniperPlatform, minigamePlatform);
             }
         }
 
