@@ -635,7 +635,7 @@ public class GroundGeneration : Singleton<GroundGeneration> {
         int extraInteractable = interactables - levels[currentLevelMaxCount].height;
         if (currentInteractables < interactables) {
             int rnd = UnityEngine.Random.Range(0, 101);
-            float currentRnd = ((float)m_line + 1) / (float)levels[currentLevelMaxCount].height * 150f;
+            float currentRnd = ((float)m_line + 1) / levels[currentLevelMaxCount].height * 150f;
             if (rnd <= currentRnd) {
                 result++;
             }

@@ -15,7 +15,7 @@ public class CollectableEMP : Collectable
 
         // inc number of EMPs by 1
         SaveData saveData = Singleton<GameSettings>.Instance.data;
-        saveData.empCount = (SecuredInt)((int)saveData.empCount + 1);
+        saveData.empCount = saveData.empCount + 1;
 
         Singleton<UiManager>.Instance.screenGame.UpdateConsumablesUI();
 

@@ -13,7 +13,7 @@ public class CollectableFlash : Collectable
         animation.Play();
 
         SaveData saveData = Singleton<GameSettings>.Instance.data;
-        saveData.flashCount = (SecuredInt)((int)saveData.flashCount + 1);
+        saveData.flashCount = saveData.flashCount + 1;
         Singleton<UiManager>.Instance.screenGame.UpdateConsumablesUI();
 
         Singleton<AudioManager>.Instance.PlayOneShotSound(AudioManager.SoundType.CollectLetter);
