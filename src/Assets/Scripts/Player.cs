@@ -158,15 +158,15 @@ public class Player : MonoBehaviour
 
         RaycastHit hit;
 
-        string a = string.Empty;
+        string hitName = string.Empty;
 
         if (Physics.Raycast(new Vector3(-15.5f, -10, gameObject.transform.position.z), new Vector3(0, 1, 0), out hit))
         {
-             a = ("Name: " + hit.collider.transform.parent.name).ToString();
+             hitName = "Name: " + hit.collider.transform.parent.name;
         }
         else if (Physics.Raycast(new Vector3(-15.5f, -10, gameObject.transform.position.z+1), new Vector3(0, 1, 0), out hit))
         {
-             a = ("Name: " + hit.collider.transform.parent.name).ToString();
+             hitName = "Name: " + hit.collider.transform.parent.name;
         }
         if(magnetParticle.isPlaying)
         {
