@@ -492,7 +492,7 @@ public class QuestManager : Singleton<QuestManager>
     {
         CheckMoves();
         CheckMovesOneGame();
-        CheckDefusOneGame();
+        CheckDefuseOneGame();
         CheckMetSnipers();
         CheckMetGrenadiers();
         CheckHighscore();
@@ -534,7 +534,7 @@ public class QuestManager : Singleton<QuestManager>
         return false;
     }
 
-    public bool CheckDefusOneGame()
+    public bool CheckDefuseOneGame()
     {
         List<Quest> defuses = GetQuests(Quest.Type.DefuseOneGame);
         foreach (var item in defuses)
