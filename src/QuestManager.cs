@@ -676,8 +676,8 @@ public class QuestManager : Singleton<QuestManager>
 
     public bool CheckUseFlash()
     {
-        List<Quest> useF = GetQuests(Quest.Type.UseFlash);
-        foreach (var item in useF)
+        List<Quest> useFlash = GetQuests(Quest.Type.UseFlash);
+        foreach (var item in useFlash)
         {
             if (item != null && !item.IsCompleted && item.IsActive && gamesettings.data.stats.useFlash >= item.QuestAttributes.target)
             {
