@@ -518,10 +518,10 @@ public class GameSettings : Singleton<GameSettings>
         Awake();
         shouldResetData = true;
 
-        DontDestroyOnLoad[] dontDestoyObjects = FindObjectsOfType<DontDestroyOnLoad>();
-        for (int i = 0; i < dontDestoyObjects.Length; i++)
+        DontDestroyOnLoad[] dontDestroyObjects = FindObjectsOfType<DontDestroyOnLoad>();
+        for (int i = 0; i < dontDestroyObjects.Length; i++)
         {
-            Destroy(dontDestoyObjects[i].gameObject);
+            Destroy(dontDestroyObjects[i].gameObject);
         }
 
         SceneManager.LoadScene("Loader");
