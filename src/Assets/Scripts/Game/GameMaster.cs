@@ -527,7 +527,7 @@ public class GameMaster : Singleton<GameMaster> {
         MiniGameManager.Instance.Activate(bomb);
     }
 
-    public void DeactiveMiniGame(bool succeed) {
+    public void DeactivateMiniGame(bool succeed) {
         MiniGameManager.Instance.Deactivate();
 
         StartCoroutine(IE_DeactivateMiniGame(succeed));

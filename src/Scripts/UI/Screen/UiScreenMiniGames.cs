@@ -223,7 +223,7 @@ public class UiScreenMiniGames : UiScreen
 		}
 		Singleton<MiniGameManager>.Instance.currentBomb.Defuse (defuseDelay);
 		Singleton<MiniGameManager>.Instance.currentBomb.GetComponent<BombBonus> ().ShowReward (coins, money, time);
-		Singleton<GameMaster>.Instance.DeactiveMiniGame (true);
+		Singleton<GameMaster>.Instance.DeactivateMiniGame (true);
 
         Singleton<AudioManager>.Instance.PlayOneShotSound(AudioManager.SoundType.Claim, 0, 0);
     }

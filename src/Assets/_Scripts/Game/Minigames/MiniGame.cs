@@ -85,7 +85,7 @@ public abstract class MiniGame : MonoBehaviour
 	{
 		Debug.Log("MiniGame: failed");
 		Analytics.Instance.logMinigameEvent(minigameType.ToString(), MiniGameManager.instance.currentDifficulty, false);
-		GameMaster.instance.DeactiveMiniGame(false);
+		GameMaster.instance.DeactivateMiniGame(false);
 		End();
 	}
 
