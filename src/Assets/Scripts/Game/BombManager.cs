@@ -132,7 +132,7 @@ public class BombManager : Singleton<BombManager>
 		}
 	}
 
-	public void StopBeebSoundAllBombs()
+	public void StopBeepSoundAllBombs()
 	{
 		foreach (BaseBomb bomb in bombList)
 		{

@@ -222,7 +222,7 @@ public class GameMaster : Singleton<GameMaster> {
         if (!isGameEnded) {
             isGameEnded = true;
             
-            BombManager.Instance.StopBeebSoundAllBombs();
+            BombManager.Instance.StopBeepSoundAllBombs();
             StartCoroutine(IE_EndGame());
         }
     }
