@@ -27,7 +27,7 @@ public class MGCodeLockPreferences : Singleton<MGCodeLockPreferences> {
         {
             if (settings[i].tutorial)
             {
-                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCodeLock == tutorialCount)
+                if (Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCodeLock == tutorialCount)
                 {
                     Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCodeLock += 1;
                     Singleton<MiniGameManager>.Instance.currentDifficulty = i;

@@ -26,7 +26,7 @@ public class MGCutWirePreferences : Singleton<MGCutWirePreferences> {
         {
             if (settings[i].tutorial)
             {
-                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCutWire == tutorialCount)
+                if (Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCutWire == tutorialCount)
                 {
                     Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedCutWire += 1;
                     Singleton<MiniGameManager>.Instance.currentDifficulty = i;

@@ -28,7 +28,7 @@ public class MGDestroyChipPreferences : Singleton<MGDestroyChipPreferences> {
         {
             if (settings[i].tutorial)
             {
-                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedDestroyChip == tutorialCount)
+                if (Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedDestroyChip == tutorialCount)
                 {
                     Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedDestroyChip += 1;
                     Singleton<MiniGameManager>.Instance.currentDifficulty = i;

@@ -30,7 +30,7 @@ public class MGFusesPreferences : Singleton<MGFusesPreferences> {
         {
             if (settings[i].tutorial)
             {
-                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedFuses == tutorialCount)
+                if (Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedFuses == tutorialCount)
                 {
                     Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedFuses += 1;
                     Singleton<MiniGameManager>.Instance.currentDifficulty = i;

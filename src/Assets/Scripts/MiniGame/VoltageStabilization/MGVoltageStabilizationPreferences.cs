@@ -36,7 +36,7 @@ public class MGVoltageStabilizationPreferences : Singleton<MGVoltageStabilizatio
         {
             if (settings[i].tutorial)
             {
-                if ((int)Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedVoltageStabilization == tutorialCount)
+                if (Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedVoltageStabilization == tutorialCount)
                 {
                     Singleton<GameSettings>.Instance.data.miniGames.tutorialPlayedVoltageStabilization += 1;
                     Singleton<MiniGameManager>.Instance.currentDifficulty = i;
