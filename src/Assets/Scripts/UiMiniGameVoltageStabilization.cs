@@ -218,9 +218,9 @@ public class UiMiniGameVoltageStabilization : MiniGame
             }
         }
 
-        public void SetIncreasing(bool i)
+        public void SetIncreasing(bool value)
         {
-            increasing = i;
+            increasing = value;
         }
     }
 }
