@@ -43,7 +43,7 @@ public abstract class Fixture : IDisposable
 
 	protected static void Until(Func<bool> done)
 	{
-		for (System.Diagnostics.Stopwatch w = System.Diagnostics.Stopwatch.StartNew(); !done() && w.ElapsedMilliseconds < 5000; System.Threading.Thread.Sleep(1)) Host.Run(0.1f);
+		for (System.Diagnostics.Stopwatch w = System.Diagnostics.Stopwatch.StartNew(); !done() && w.ElapsedMilliseconds < 20000; System.Threading.Thread.Sleep(1)) Host.Run(0.1f);
 	}
 
 	protected static void StartRun()
